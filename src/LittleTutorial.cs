@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class LittleTutorial : TutorialImplementation {
+    [SerializeField]
+    private List<LittleTutorialSettings> _tutorials;
+
+    public override void Launch() {
+        base.Launch();
+
+        StartObserve("OnLevelStart");
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+
+// <summary>
+// Описывает туториал, в котором присутствует стрелка
+// </summary>
+public class TutorialImplementationWithArrow : TutorialImplementation 
+{
+}
