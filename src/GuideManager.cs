@@ -100,7 +100,7 @@ public class GuideManager : LocalSingletonBehaviour<GuideManager>
             return;
         }
         else
-        if (_openedLevel == (_guideLevelsData.Count + 1) || _openedLevel == _lastLevel)
+        if (_openedLevel == _guideLevelsData.Count || _openedLevel == _lastLevel)
         {
             _nextGuideButton.interactable = false;
             return;

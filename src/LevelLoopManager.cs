@@ -61,13 +61,13 @@ public class LevelLoopManager : LocalSingletonBehaviour<LevelLoopManager>
             if (Level!=null) {
                 if ((value >= Level.Goal) && (value < Level.Expert)) {
                     if (!goalSfxPlayed) {
-                        Cyvatix.Core.SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.PlaySound(ResourcesManager.I.GetSfx("complete_expert"), Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx, false);
+                        Cyvatix.Core.SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.PlaySound(ResourcesManager.I.GetSfx("complete_goal"), Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx, false);
                         goalSfxPlayed = true;
                     }
                 }
                 else if(value>= Level.Expert){
                     if (!expertSfxPlayed) {
-                        Cyvatix.Core.SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.PlaySound(ResourcesManager.I.GetSfx("complete_goal"), Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx, false);
+                        Cyvatix.Core.SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.PlaySound(ResourcesManager.I.GetSfx("complete_expert"), Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx, false);
                         expertSfxPlayed = true;
                     }
                 }
@@ -135,7 +135,7 @@ public class LevelLoopManager : LocalSingletonBehaviour<LevelLoopManager>
                 yield return null;
             }
 
-            while (CustomerManager.I.AreTablesEmpty()) {
+            while (!CustomerManager.I.AreTablesEmpty()) {
                 yield return null;
             }
             break;

@@ -46,6 +46,7 @@ public class UIPanelHint : MonoBehaviour
         if (timeClose)
         {
             coroutineDelayClose = DelayClose(delayClose);
+            StartCoroutine(coroutineDelayClose);
         }
     }
 

@@ -1,0 +1,4 @@
+// Корзина с фруктами (Fruitbin1..3): официант подходит к ней по клику
+public class FruitbinController : InteractiveObject
+{
+}

@@ -1,0 +1,6 @@
+public interface INotificationCallback
+{
+    void SuccessfulCallback();
+
+    void FailedCallback();
+}

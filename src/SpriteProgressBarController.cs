@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// Полоса прогресса из спрайтов (часы уровня)
+public class SpriteProgressBarController : MonoBehaviour
+{
+}

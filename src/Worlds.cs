@@ -1,0 +1,7 @@
+// Миры карты уровней
+public enum Worlds
+{
+    World01,
+    World02,
+    World03
+}
