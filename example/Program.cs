@@ -14,9 +14,9 @@ public static class Program
     public static int Main(string[] args)
     {
         Scenes.Register();
-        if (args.Length > 1 && args[0] == "level")
+        if (args.Length > 1 && (args[0] == "level" || args[0] == "shop"))
         {
-            Scenes.StartLevel(int.Parse(args[1]));
+            Scenes.StartLevel(int.Parse(args[1]), args[0] == "shop");
         }
         else
         {
@@ -99,6 +99,11 @@ public static class Program
             {
                 if (!string.IsNullOrEmpty(label.text)) text.AppendLine("  text " + go.name + ": " + label.text);
             }
+        }
+        foreach (var go in live)
+        {
+            var sprite = go.GetComponent<SpriteRenderer>() != null ? go.GetComponent<SpriteRenderer>().sprite : go.GetComponent<Image>() != null ? go.GetComponent<Image>().sprite : null;
+            if (sprite != null) text.AppendLine("  picture " + go.name + ": " + sprite.name);
         }
         var windows = live.Select(x => x.GetComponent<UiPanel>()).Where(x => x != null && x.IsShowed).Select(x => x.name);
         text.AppendLine("windows: " + string.Join(", ", windows));

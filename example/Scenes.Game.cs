@@ -10,11 +10,18 @@ public static partial class Scenes
 {
     static GameObject[] poolItems;
 
-    // starts a level as the map does: TransitionManager, the loader scene, then the game scene
-    public static void StartLevel(int number)
+    // starts a level (or its shop) as the map does: TransitionManager, the loader scene, then the scene
+    public static void StartLevel(int number, bool shop = false)
     {
         EngineHost.Build(() => Globals());
-        TransitionManager.I.LoadLevel(number);
+        if (shop)
+        {
+            TransitionManager.I.GoShop(number);
+        }
+        else
+        {
+            TransitionManager.I.LoadLevel(number);
+        }
         EngineHost.Frame();
     }
 
@@ -188,7 +195,7 @@ public static partial class Scenes
         poolItems[1].AddComponent<SpriteRenderer>();
         var popup = poolItems[7] = EngineHost.CreatePrefab("AchievementPopup");
         Add<UIAchievment>(popup, "canvasGroup", popup.AddComponent<CanvasGroup>(), "iconAchievment", Picture(popup, "AchievementIcon"),
-            "speedIn", 600f, "speedOut", 600f, "timeStop", 1.5f, "timePool", 0.2f, "description", Label(popup, "AchievementText"));
+            "speedIn", 1200f, "speedOut", 1200f, "timeStop", 1.5f, "timePool", 0.2f, "description", Label(popup, "AchievementText"));
         poolItems[10] = EngineHost.CreatePrefab("GrillEffect");
         poolItems[10].AddComponent<ParticleSystem>();
     }

@@ -23,7 +23,7 @@ public class WindowTests : GameTest
 
     // J1: a window opens and closes through its animator triggers, a modal one blocks the others, callbacks run
     [Fact]
-    public void WindowsOpenAndCloseThroughTheirPanels()
+    public void J1_WindowsOpenAndCloseThroughTheirPanels()
     {
         var manager = RENDATIA_WindowManager.I;
         var calls = new List<string>();
@@ -102,7 +102,7 @@ public class LevelDataTests : GameTest
 {
     // J4: Levels.txt becomes levels; a repeated table and a repeated upgrade key are skipped
     [Fact]
-    public void LevelsAreReadFromTheLevelFile()
+    public void J4_LevelsAreReadFromTheLevelFile()
     {
         var data = new GameObject("LevelsData").AddComponent<LevelsData>();
         data.LoadLevels();

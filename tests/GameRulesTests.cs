@@ -1,0 +1,125 @@
+using Cyvatix.Audio;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The game's rules, branches and the slips mended in it.
+public class GameRulesTests : GameSceneTest
+{
+    // clicks are ignored while the siren locks the objects, and in the shop, where the bar is only a preview
+    [Fact]
+    public void AClickOnALockedObjectIsIgnored()
+    {
+        Play(5, tutorials: true);
+        Run("click Plate01", "click Table01");
+        Assert.Empty(Get<BarPlate>("Plate01").pointers);
+        Assert.Empty(Get<ClientTable>("Table01").pointers);
+
+        Play(3, shop: true);
+        Assert.Equal(TransitionManager.idSceneShopWorld01, SceneManager.GetActiveScene().buildIndex);
+        Assert.True(Find("BarTray02").activeSelf && Find("Blender01") != null);
+        Run("click Plate01");
+        Assert.Empty(Get<BarPlate>("Plate01").pointers);
+    }
+
+    [Fact]
+    public void AClientLeavesOnlyWhenAllowed()
+    {
+        Play(1);
+        Run("wait 1.5");
+        LevelLoopManager.I.CanClientLeave = false;
+        Run("wait 7");
+        Assert.Equal(1, Client("Table01").Client.Type);
+        LevelLoopManager.I.CanClientLeave = true;
+        Run("frames 2");
+        Assert.Equal(3, Client("Table01").Client.Type);
+    }
+
+    // a ready juice waits for a free tray; the tray picked up frees it and the waiting juice goes on it
+    [Fact]
+    public void ABlenderWaitsForAFreeTray()
+    {
+        Play(4);
+        var first = Get<BlenderObject>("Blender01");
+        var second = Get<BlenderObject>("Blender02");
+        var tray = Get<TrayObject>("JuicerTray01");
+        Run("click Blender01", "click Blender02", "wait 1", "click Blender01");
+        Assert.True(first.IsWorking && second.IsWorking);
+        Assert.Empty(first.pointers);
+        Run("wait 3.5");
+        Assert.False(first.IsWorking || tray.IsFree());
+        Assert.True(second.IsWorking);
+
+        var heard = Listen("AddToInventory");
+        Run("click JuicerTray01", "wait 1");
+        Assert.Equal(new[] { "AddToInventory 004_Juice01" }, heard.Names);
+        Assert.False(second.IsWorking || tray.IsFree());
+    }
+
+    [Fact]
+    public void TutorialsSwitchedOffSkipTheSiren()
+    {
+        Play(1);
+        Assert.Null(Find("TutorialImplement01"));
+        Play(5);
+        Assert.True(SirenUpgradesManager.I.SirenEnd && LevelLoopManager.I.TimerIsUnlock);
+        Assert.DoesNotContain("TextHint", Show());
+        Assert.False(Find("ButtonTutorial").activeSelf || Find("ArrowTutorial").activeSelf);
+    }
+
+    // losing focus pauses the level: no time, no clients, until the pause window's button resumes it
+    [Fact]
+    public void TimeDoesNotRunWhilePaused()
+    {
+        Play(1);
+        Run("wait 0.5", "focus off", "frames 3");
+        Assert.Contains("windows: PanelPause", Show());
+        float time = LevelLoopManager.I.TimeLevel;
+        Run("wait 3", "focus on");
+        Assert.Equal(time, LevelLoopManager.I.TimeLevel);
+        Assert.False(Client("Table01").IsBusy);
+        Run("click ButtonResume", "wait 1");
+        Assert.True(LevelLoopManager.I.TimeLevel > time + 0.9f);
+        Assert.True(Client("Table01").IsBusy);
+    }
+
+    // slip: the delayed close of a hint was never started
+    [Fact]
+    public void AHintWithTimeCloseClosesItself()
+    {
+        Play(1);
+        int closed = 0;
+        UIManagerGame.I.ShowPanelHint("Soon gone", false, null, () => closed++, null, Vector3.zero, false, true, 2f);
+        Run("frames 5");
+        Assert.Contains("windows: PanelHint", Show());
+        Run("wait 2.5");
+        Assert.Contains("windows: \n", Show());
+        Assert.Equal(1, closed);
+    }
+
+    // slip: the level waited while the tables were empty, so it never ended
+    [Fact]
+    public void TheLevelEndsOnceAllClientsHaveLeft()
+    {
+        Play(1);
+        Run("wait 15");
+        string show = Show();
+        Assert.Contains("windows: PanelFinishFail", show);
+        Assert.Contains("time_is_up", show);
+    }
+
+    // slip: the goal and expert sounds were swapped
+    [Fact]
+    public void GoalAndExpertPlayTheirOwnSoundsOnce()
+    {
+        Play(1);
+        LevelLoopManager.I.MoneyLevel = 20;
+        Assert.True(Playing("complete_goal"));
+        Assert.False(Playing("complete_expert"));
+        AudioManager.Instance.StopSound(ResourcesManager.I.GetSfx("complete_goal"), 0f);
+        LevelLoopManager.I.MoneyLevel = 30;
+        Assert.False(Playing("complete_goal"));
+        LevelLoopManager.I.MoneyLevel = 40;
+        Assert.True(Playing("complete_expert"));
+    }
+}
