@@ -12,7 +12,7 @@ using Xunit;
 public class MenuJobsTests : GameTest
 {
     // saves level results through the game, as a finished level does
-    public static void Save(int number, int scores, params string[] doneTasks)
+    internal static void Save(int number, int scores, params string[] doneTasks)
     {
         UserData.I.SaveDump(new DumpLevel { Number = number, Scores = scores, ProgressTasks = doneTasks.ToDictionary(x => x, x => true) });
     }
