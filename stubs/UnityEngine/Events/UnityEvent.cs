@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Events: runtime listeners only (no persistent calls).
+// Stand-in for UnityEngine.Events: listeners held as delegates; a cloned prefab's listeners point into the clone, as persistent calls do.
 using System;
 using System.Collections.Generic;
 
