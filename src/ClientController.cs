@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// Клиент за столом: первый приход официанта - меню, второй - клиент называет заказ
+// Клиент за столом: первый приход официанта - меню, и клиент называет заказ
 public class ClientController : MonoBehaviour
 {
     #region Fields
@@ -42,10 +42,8 @@ public class ClientController : MonoBehaviour
         countVisits++;
         if (countVisits == 1)
         {
+            // официант даёт меню, и клиент сразу называет заказ
             NotificationCenter.DefaultCenter().PostNotification(this, "OnMenuGived", table);
-        }
-        else if (countVisits == 2)
-        {
             foreach (ClientOrder order in Client.Orders)
             {
                 order.Revealed = true;

@@ -190,7 +190,7 @@ public class GameJobsTests : GameSceneTest
     public void J14_OrdersHighlightTheirClients()
     {
         Play(1);
-        Run("wait 2.2", "click Table01", "click Table02", "click Table02", "wait 1.5");
+        Run("wait 2.2", "click Table02", "wait 1.5");
         var fruit = GameConst.GetIngredientWithName("001_Fruit01");
         var meat = GameConst.GetIngredientWithName("010_Meat01");
         var inventory = new List<Ingredient> { fruit, meat };
