@@ -105,6 +105,14 @@ public static class Program
             var sprite = go.GetComponent<SpriteRenderer>() != null ? go.GetComponent<SpriteRenderer>().sprite : go.GetComponent<Image>() != null ? go.GetComponent<Image>().sprite : null;
             if (sprite != null) text.AppendLine("  picture " + go.name + ": " + sprite.name);
         }
+        foreach (var client in live.Select(x => x.GetComponent<ClientController>()).Where(x => x != null && x.IsBusy))
+        {
+            text.AppendLine("  client " + client.transform.parent.name + ": " + string.Join(", ", client.Client.Orders.Select(x => x.ingredient.Name + (client.OpenOrders.Contains(x) ? "" : " done"))));
+        }
+        foreach (var coin in live.Select(x => x.GetComponent<CoinObject>()).Where(x => x != null))
+        {
+            text.AppendLine("  coin " + coin.name + ": $ " + coin.Payment);
+        }
         var windows = live.Select(x => x.GetComponent<UiPanel>()).Where(x => x != null && x.IsShowed).Select(x => x.name);
         text.AppendLine("windows: " + string.Join(", ", windows));
         var sounds = EngineHost.SceneObjects.SelectMany(x => x.GetComponents<AudioSource>()).Where(x => x.isPlaying && x.clip != null);

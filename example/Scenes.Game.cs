@@ -115,7 +115,7 @@ public static partial class Scenes
         var juicerController = Add<JuicerController>(juicer, "ProgressBar", juiceProgress.AddComponent<Slider>(), "pointsProgressBar", points);
         juiceProgress.SetActive(false);
 
-        var bins = Enumerable.Range(1, 3).Select(i => At(Obj("Fruitbin" + i, hall), -1300, 300 * i - 600).AddComponent<FruitbinController>()).ToArray();
+        var bins = Enumerable.Range(1, 3).Select(i => Add<FruitbinController>(At(Obj("Fruitbin" + i, hall), -1300, 300 * i - 600), "ingredientValue", i)).ToArray();
         At(Obj("Trashbin", hall), 1300, -500).AddComponent<InteractiveObject>();
 
         var managers = Obj("Managers");
@@ -125,9 +125,9 @@ public static partial class Scenes
         managers.AddComponent<OrdersManager>();
         var tutorials = Add<TutorialManager>(managers, "ArrowTutorial", arrow, "TutorialButton", tutorialButton.gameObject);
         tutorialButton.onClick.AddListener(tutorials.TurnOffTutorials);
-        Add<SirenUpgradesManager>(managers, "breadStand", Stand(hall, "BreadStand", "BreadPipe", -300), "bar", barController,
+        Add<SirenUpgradesManager>(managers, "breadStand", Stand(hall, "BreadStand", "BreadPipe", -300, 12), "bar", barController,
             "table01", tables[0], "table02", tables[1], "table03", tables[2], "table04", tables[3], "table05", tables[4],
-            "fruitbin1", bins[0], "fruitbin2", bins[1], "fruitbin3", bins[2], "saucesStand", Stand(hall, "SaucesStand", "SaucePipe0", 100));
+            "fruitbin1", bins[0], "fruitbin2", bins[1], "fruitbin3", bins[2], "saucesStand", Stand(hall, "SaucesStand", "SaucePipe0", 100, 14));
         Add<LevelLoopManager>(managers, "clocks", clocks.AddComponent<SpriteProgressBarController>(), "expertEffects", new[] { Obj("Fireworks", hall).AddComponent<ParticleSystem>() });
         Add<CustomerManager>(managers, "tables", tables);
         managers.AddComponent<BonusTaskManager>();
@@ -142,17 +142,20 @@ public static partial class Scenes
     static T Seat<T>(GameObject hall, string name, int index, float x, float z) where T : InteractiveObject
     {
         var place = At(Obj(name, hall), x, z);
-        var client = Add<ClientController>(Obj("Client", place), "index", index);
+        var highlight = Obj(name + "Highlight", place);
+        highlight.AddComponent<SpriteRenderer>().sprite = new Sprite { name = "highlight" };
+        highlight.SetActive(false);
+        var client = Add<ClientController>(Obj("Client", place), "index", index, "highlight", highlight);
         client.gameObject.AddComponent<Animator>();
         return Add<T>(place, "clientController", client);
     }
 
-    // a stand with its instance holding five ingredient pipes
-    static StandController Stand(GameObject hall, string name, string pipe, float x)
+    // a stand with its instance holding five ingredient pipes; the first gives the stand's ingredient
+    static StandController Stand(GameObject hall, string name, string pipe, float x, int ingredient)
     {
         var stand = Obj(name, hall);
         var instance = Obj(name + "Instance", stand);
-        Add<StandObject>(instance, "pipes", Enumerable.Range(1, 5).Select(i => At(Obj(pipe + i, instance), x + 60 * i, -800).AddComponent<InteractiveObject>().gameObject).ToArray());
+        Add<StandObject>(instance, "pipes", Enumerable.Range(1, 5).Select(i => Add<PipeObject>(At(Obj(pipe + i, instance), x + 60 * i, -800), "ingredientValue", i == 1 ? ingredient : 0).gameObject).ToArray());
         return stand.AddComponent<StandController>();
     }
 
@@ -189,10 +192,12 @@ public static partial class Scenes
             }
         }
 
-        // ObjectPool items by id: 1 tap pointer, 7 achievement pop-up, 10 grill effect
+        // ObjectPool items by id: 1 tap pointer, 2 coin, 7 achievement pop-up, 10 grill effect
         poolItems = new GameObject[11];
         poolItems[1] = EngineHost.CreatePrefab("Pointer");
         poolItems[1].AddComponent<SpriteRenderer>();
+        poolItems[2] = EngineHost.CreatePrefab("Coin");
+        poolItems[2].AddComponent<CoinObject>();
         var popup = poolItems[7] = EngineHost.CreatePrefab("AchievementPopup");
         Add<UIAchievment>(popup, "canvasGroup", popup.AddComponent<CanvasGroup>(), "iconAchievment", Picture(popup, "AchievementIcon"),
             "speedIn", 1200f, "speedOut", 1200f, "timeStop", 1.5f, "timePool", 0.2f, "description", Label(popup, "AchievementText"));

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-// Блендер соковыжималки: по приходу официанта делает сок и просит JuicerController поставить его на поднос
+// Блендер соковыжималки: официант кладёт в него несомый фрукт, блендер делает его сок и просит JuicerController поставить сок на поднос
 public class BlenderObject : InteractiveObject, INotificationCallback
 {
     #region Fields
@@ -14,6 +14,8 @@ public class BlenderObject : InteractiveObject, INotificationCallback
 
     private GameObject progressBarPoint;
     private Slider progressBar;
+    private Ingredient juice;
+    private AchievmentInfo achievmentInfo = new AchievmentInfo("cookfresh", 1, false, 1);
 
     public JuicerController JuicerController { get; set; }
     public bool IsWorking { get; private set; }
@@ -76,18 +78,22 @@ public class BlenderObject : InteractiveObject, INotificationCallback
     protected override IEnumerator Processing()
     {
         CleanPointer();
-        if (IsClicked && !IsWorking)
+        AgentController waiter = LocalSingletonBehaviour<QueueManager>.I.agentController;
+        Ingredient fruit = waiter.Inventory.Find(i => i.Name.Contains("_Fruit"));
+        if (IsClicked && !IsWorking && fruit != null)
         {
-            IsClicked = false;
             IsWorking = true;
+            waiter.RemoveFromInventory(fruit);
+            // сок фрукта: 001_Fruit01 -> 004_Juice01, 002 -> 005, 003 -> 006
+            juice = GameConst.GetIngredientWithValue(fruit.Value + 3);
             StartCoroutine(Blending());
         }
+        IsClicked = false;
         yield return null;
     }
 
     private IEnumerator Blending()
     {
-        Ingredient juice = GameConst.GetIngredientWithName("004_Juice01");
         float time = timeBlending > 0f ? timeBlending : Convert.ToSingle(GlobalSingletonBehaviour<ConfigsData>.I.GetIngredientPropertieValue(juice.SpriteId.ToLower(), "TimeAssemble"));
         if (progressBar == null && progressBarPoint != null && JuicerController != null && JuicerController.ProgressBar != null)
         {
@@ -112,12 +118,13 @@ public class BlenderObject : InteractiveObject, INotificationCallback
         {
             progressBar.gameObject.SetActive(false);
         }
+        NotificationCenter.DefaultCenter().PostNotification(this, "AchievmentHandler", achievmentInfo);
         PostJuiceReady();
     }
 
     private void PostJuiceReady()
     {
-        NotificationCenter.DefaultCenter().PostNotification(this, "JuiceReady", GameConst.GetIngredientWithName("004_Juice01"));
+        NotificationCenter.DefaultCenter().PostNotification(this, "JuiceReady", juice);
     }
     #endregion
 }

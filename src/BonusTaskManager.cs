@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 
-// Бонусные задания уровня и их выполнение по уведомлениям EarnTask, NotToMissTask, SnapshotTask
+// Бонусные задания уровня и их выполнение по уведомлениям EarnTask, NotToMissTask, SnapshotTask и обслуживания клиентов
 public class BonusTaskManager : LocalSingletonBehaviour<BonusTaskManager>
 {
     private List<TaskGame> tasks;
@@ -26,6 +26,10 @@ public class BonusTaskManager : LocalSingletonBehaviour<BonusTaskManager>
         NotificationCenter.DefaultCenter().AddObserver(this, "EarnTask");
         NotificationCenter.DefaultCenter().AddObserver(this, "NotToMissTask");
         NotificationCenter.DefaultCenter().AddObserver(this, "SnapshotTask");
+        NotificationCenter.DefaultCenter().AddObserver(this, "OnMenuGived");
+        NotificationCenter.DefaultCenter().AddObserver(this, "OnOrderCompleted");
+        NotificationCenter.DefaultCenter().AddObserver(this, "OnClientPay");
+        NotificationCenter.DefaultCenter().AddObserver(this, "OnCoinTaked");
     }
 
     // Только выполненные задания: LevelLoopManager сравнивает их число с CountTasks
@@ -53,10 +57,35 @@ public class BonusTaskManager : LocalSingletonBehaviour<BonusTaskManager>
 
     private void SnapshotTask(Notification notification)
     {
-        TaskGame task = Tasks.Find(t => t.Key == "SnapshotTask");
+        AddProgress("SnapshotTask", (int)notification.data);
+    }
+
+    private void OnMenuGived()
+    {
+        AddProgress("GiveMenuTask", 1);
+    }
+
+    private void OnOrderCompleted()
+    {
+        AddProgress("GiveOrderTask", 1);
+    }
+
+    private void OnClientPay()
+    {
+        AddProgress("ServeCustomersTask", 1);
+    }
+
+    private void OnCoinTaked()
+    {
+        AddProgress("TakeMoneyTask", 1);
+    }
+
+    private void AddProgress(string key, int value)
+    {
+        TaskGame task = Tasks.Find(t => t.Key == key);
         if (task != null)
         {
-            SetProgress(task.Key, task.Progress + (int)notification.data);
+            SetProgress(key, task.Progress + value);
         }
     }
 

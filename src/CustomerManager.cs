@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-// Приводит клиентов уровня за столы по их задержке и отпускает по их времени
+// Приводит клиентов уровня за столы по их задержке и отпускает по их времени или после оплаты
 public class CustomerManager : LocalSingletonBehaviour<CustomerManager>
 {
     #region Fields
@@ -49,7 +49,8 @@ public class CustomerManager : LocalSingletonBehaviour<CustomerManager>
     {
         foreach (ClientController controller in seatTimes.Keys.ToList())
         {
-            if (time - seatTimes[controller] >= controller.Client.Time && LocalSingletonBehaviour<LevelLoopManager>.I.CanClientLeave)
+            // обслуженный клиент уже ушёл сам; остальные уходят по своему времени
+            if (!controller.IsBusy || time - seatTimes[controller] >= controller.Client.Time && LocalSingletonBehaviour<LevelLoopManager>.I.CanClientLeave)
             {
                 controller.Leave();
                 seatTimes.Remove(controller);
@@ -75,9 +76,10 @@ public class CustomerManager : LocalSingletonBehaviour<CustomerManager>
         return Level.Tables.Sum(t => t.Clients.Count) - countSeated;
     }
 
+    // монета оплаты у стола держит уровень, пока официант её не заберёт
     public bool AreTablesEmpty()
     {
-        return seatTimes.Count == 0;
+        return seatTimes.Count == 0 && FindObjectOfType<CoinObject>() == null;
     }
     #endregion
 

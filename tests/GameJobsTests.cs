@@ -45,30 +45,30 @@ public abstract class GameSceneTest : GameTest
 
 public class GameJobsTests : GameSceneTest
 {
-    // J9: clients come by their delays and leave by their time; a reached goal saves money, result and achievements
+    // J9: clients come by their delays; the waiter serves them, takes their coins, and the reached goal is saved
     [Fact]
     public void J9_ALevelIsPlayedToItsEndAndSaved()
     {
         Play(1);
-        Run("wait 1.5");
+        Run("wait 1.2");
         Assert.True(Client("Table01").IsBusy);
         Assert.False(Client("Table02").IsBusy);
-        Run("wait 1");
-        Assert.True(Client("Table02").IsBusy);
-        LevelLoopManager.I.LocalEarnedPiasters = 30;
-        LevelLoopManager.I.MoneyLevel = 25;
-        Assert.Contains("text Money: $ 25", Show());
-
-        Run("wait 5.8");
-        Assert.Equal(3, Client("Table01").Client.Type);
-        Assert.False(Client("Table02").IsBusy);
-        Run("wait 7");
-        Assert.Contains("windows: PanelFinishGoal", Show());
-        Assert.Equal(30, UserData.I.Piasters);
-        Assert.Equal(25, UserData.I.GetDumpLevel(1).Scores);
+        Run("click Table01", "click Fruitbin1", "click Table01", "click Table01", "wait 3.5");
+        Assert.Contains("coin Coin(Clone): $ 5", Show());
+        Run("click Coin(Clone)", "click Table02", "click Table01", "click Plate01", "click Plate01", "wait 5.5");
+        Assert.Contains("text Money: $ 5", Show());
+        Run("click BarTray01", "click Table02", "click Table02", "wait 4");
+        Run("click BarTray01", "click SaucePipe01", "click Table01", "wait 2.5");
+        Assert.Contains("client Table01: 014_Meat01_Souse01 done", Show());
+        Run("click Table01", "wait 0.5", "click Coin(Clone)", "wait 2", "click Coin(Clone)", "wait 3");
+        string show = Show();
+        Assert.Contains("windows: PanelFinishGoal", show);
+        Assert.Contains("complete_goal", show);
+        Assert.Contains("saved: profile default, piasters 30, level 1 30", show);
 
         Run("click ButtonMap", "frames 3");
-        Assert.Equal(new[] { 1 }, UserData.I.GetAchievments(new[] { "passtasks" })[0].Progress);
+        var saved = UserData.I.GetAchievments(new[] { "passtasks", "servecustomers", "takemoney" });
+        Assert.Equal(new[] { 1, 3, 3 }, saved.Select(x => x.Progress.Sum()));
     }
 
     // J10: a plate cooks its ingredient for its time, puts it on a free tray (or waits for one) and posts its events
@@ -113,17 +113,21 @@ public class GameJobsTests : GameSceneTest
         var juicer = Get<JuicerController>("Juicer1");
         Assert.Equal(new[] { "Blender01", "Blender02" }, juicer.GetComponentsInChildren<BlenderObject>().Select(x => x.NameObject));
         Assert.Equal(new[] { "JuicerTray01" }, juicer.Traies.Select(x => x.NameObject));
+        var heard = Listen("AchievmentHandler");
 
+        Run("click Fruitbin3");
         juicer.ClickFirstBlender();
         var blender = Get<BlenderObject>("Blender01");
         Assert.True(blender.IsClicked);
-        Run("wait 1");
+        Run("wait 2.5");
         Assert.True(blender.IsWorking);
+        Assert.Empty(QueueManager.I.agentController.Inventory);
         Assert.Equal(1, Find("JuicerPoint1").transform.childCount);
         Run("wait 3");
         Assert.False(blender.IsWorking);
         Assert.False(juicer.Traies[0].IsFree());
-        Assert.Equal("004_Juice01", juicer.Traies[0].GetComponent<SpriteRenderer>().sprite.name);
+        Assert.Equal("006_Juice03", juicer.Traies[0].GetComponent<SpriteRenderer>().sprite.name);
+        Assert.Equal(new[] { "cookfresh" }, heard.Names);
 
         juicer.ShowUpgrade(new UpgradeValue("JuicerTraies", 2));
         Run("frames 1");
@@ -185,23 +189,16 @@ public class GameJobsTests : GameSceneTest
         Assert.Equal(at, Find("Waiter").transform.position);
     }
 
-    // J14: orders are kept per client when revealed; an inventory with a revealed order's ingredient highlights its client
+    // J14: orders are kept per client when revealed; carrying a revealed order's ingredient highlights its client
     [Fact]
     public void J14_OrdersHighlightTheirClients()
     {
         Play(1);
-        Run("wait 2.2", "click Table02", "wait 1.5");
-        var fruit = GameConst.GetIngredientWithName("001_Fruit01");
-        var meat = GameConst.GetIngredientWithName("010_Meat01");
-        var inventory = new List<Ingredient> { fruit, meat };
-        var second = Client("Table02");
-        NotificationCenter.DefaultCenter().PostNotification(second, "OnOrderCompleted", second.Client.Orders[0]);
-        NotificationCenter.DefaultCenter().PostNotification(null, "OnInventoryUpdate", inventory);
+        Run("wait 2.2", "click Table02", "click Table01", "click Fruitbin1", "wait 1");
         Assert.False(Client("Table01").Highlighted);
-        Run("click Table01", "wait 1");
-        NotificationCenter.DefaultCenter().PostNotification(null, "OnInventoryUpdate", inventory);
-        Assert.True(Client("Table01").Highlighted);
-        Assert.False(second.Highlighted);
+        Run("wait 1.5");
+        Assert.Contains("picture Table01Highlight: highlight", Show());
+        Assert.False(Client("Table02").Highlighted);
     }
 
     // J15: the bar is built for the level's upgrades; the siren points at the new plate, then opens the level; Z stops it
@@ -265,20 +262,23 @@ public class GameJobsTests : GameSceneTest
         Assert.Equal(new[] { 3 }, saved[1].Progress);
     }
 
-    // J17: the level's tutorial starts after the siren and steps with the game; turning tutorials off asks and saves
+    // J17: the level's tutorial steps with the game; turning tutorials off asks and saves
     [Fact]
     public void J17_ATutorialStepsAndIsTurnedOff()
     {
-        Play(10, tutorials: true);
-        Run("frames 5");
-        var tutorial = Get<TutorialImplementation>("TutorialImplement10");
+        Play(1, tutorials: true);
+        Run("frames 10", "mouse 0", "wait 1.5");
+        var tutorial = Get<TutorialImplementation>("TutorialImplement01");
         Assert.True(tutorial.IsWork && Find("ButtonTutorial").activeSelf);
-        Run("wait 2.3");
-        Assert.False(LevelLoopManager.I.TimerIsUnlock);
-        Assert.False(LevelLoopManager.I.CanClientLeave);
-        Run("click Table01", "click Table01", "wait 1.5");
-        Assert.Equal(Find("SaucePipe01").transform.position.z - 150f, Find("ArrowTutorial").transform.position.z);
-        Assert.Contains("text TextHint: This client wants meat with sauce.", Show());
+        Assert.False(LevelLoopManager.I.TimerIsUnlock || LevelLoopManager.I.CanClientLeave);
+        Run("click Table01", "wait 1.5");
+        Assert.Contains("text TextHint: Take the fruit from the fruit bin.", Show());
+        Run("click Fruitbin1", "wait 2");
+        Assert.Contains("text TextHint: Take the order to the client.", Show());
+        Run("click Table01", "wait 1.5", "click Table01", "wait 1.5");
+        Assert.Contains("text TextHint: Tap the coin to collect it.", Show());
+        Run("click Coin(Clone)", "wait 1.5");
+        Assert.Contains("text Money: $ 5", Show());
 
         Run("click ButtonTutorial", "frames 5");
         Assert.Contains("text TextMessage: Turn off the tutorials?", Show());

@@ -1,3 +1,4 @@
+using System.Linq;
 using Cyvatix.Audio;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -28,7 +29,7 @@ public class GameRulesTests : GameSceneTest
         Play(1);
         Run("wait 1.5");
         LevelLoopManager.I.CanClientLeave = false;
-        Run("wait 7");
+        Run("wait 16");
         Assert.Equal(1, Client("Table01").Client.Type);
         LevelLoopManager.I.CanClientLeave = true;
         Run("frames 2");
@@ -43,7 +44,7 @@ public class GameRulesTests : GameSceneTest
         var first = Get<BlenderObject>("Blender01");
         var second = Get<BlenderObject>("Blender02");
         var tray = Get<TrayObject>("JuicerTray01");
-        Run("click Blender01", "click Blender02", "wait 1", "click Blender01");
+        Run("click Fruitbin1", "click Fruitbin1", "click Blender01", "click Blender02", "wait 2.5", "click Blender01");
         Assert.True(first.IsWorking && second.IsWorking);
         Assert.Empty(first.pointers);
         Run("wait 3.5");
@@ -54,6 +55,42 @@ public class GameRulesTests : GameSceneTest
         Run("click JuicerTray01", "wait 1");
         Assert.Equal(new[] { "AddToInventory 004_Juice01" }, heard.Names);
         Assert.False(second.IsWorking || tray.IsFree());
+    }
+
+    [Fact]
+    public void ABlenderWithoutFruitDoesNotStart()
+    {
+        Play(4);
+        var blender = Get<BlenderObject>("Blender01");
+        Run("click Blender01", "wait 2");
+        Assert.False(blender.IsWorking || blender.IsClicked);
+        Assert.Empty(blender.pointers);
+    }
+
+    // the waiter gives only what he carries; the meat order stays open and the client doesn't pay
+    [Fact]
+    public void AnOrderTheWaiterDoesNotCarryStaysOpen()
+    {
+        Play(1);
+        Run("wait 2.2", "click Table02", "click Fruitbin1", "click Table02", "click Table02", "wait 3");
+        Assert.Single(Client("Table02").OpenOrders);
+        Assert.Equal(new[] { "001_Fruit01" }, QueueManager.I.agentController.Inventory.Select(x => x.Name));
+        Assert.Null(Find("Coin(Clone)"));
+    }
+
+    [Fact]
+    public void ACoinIsNotTakenWhileLootIsLocked()
+    {
+        Play(1);
+        Run("wait 1.2", "click Table01", "click Fruitbin1", "click Table01", "click Table01", "wait 3");
+        LevelLoopManager.I.CanTakeLoot = false;
+        Run("click Coin(Clone)", "wait 1");
+        Assert.Empty(Get<CoinObject>("Coin(Clone)").pointers);
+        Assert.Equal(0, LevelLoopManager.I.MoneyLevel);
+        LevelLoopManager.I.CanTakeLoot = true;
+        Run("click Coin(Clone)", "wait 1");
+        Assert.Equal(5, LevelLoopManager.I.LocalEarnedPiasters);
+        Assert.False(Find("Coin(Clone)").activeSelf);
     }
 
     [Fact]
@@ -102,7 +139,7 @@ public class GameRulesTests : GameSceneTest
     public void TheLevelEndsOnceAllClientsHaveLeft()
     {
         Play(1);
-        Run("wait 15");
+        Run("wait 33");
         string show = Show();
         Assert.Contains("windows: PanelFinishFail", show);
         Assert.Contains("time_is_up", show);

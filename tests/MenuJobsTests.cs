@@ -129,8 +129,8 @@ public class MenuJobsTests : GameTest
         string show = Show();
         Assert.Contains("windows: PanelStart", show);
         Assert.Contains("text StartLevel: Level 4", show);
-        Assert.Contains("text StartGoal: $60", show);
-        Assert.Contains("text StartExpert: $100", show);
+        Assert.Contains("text StartGoal: $20", show);
+        Assert.Contains("text StartExpert: $30", show);
         Assert.Contains("text StartScores: $70", show);
         Assert.Contains("text Task1: Serve 3 client(s)", show);
         Assert.Contains("text Task2: Do not miss more than 1 client(s)", show);
@@ -202,8 +202,8 @@ public class MenuJobsTests : GameTest
         Assert.Contains("windows: PanelGuide", show);
         Assert.Contains("text GuideHeader: Level 4", show);
         Assert.Contains("text GuideClients: 3", show);
-        Assert.Contains("text GuideGoal: 60", show);
-        Assert.Contains("text GuideExpert: 100", show);
+        Assert.Contains("text GuideGoal: 20", show);
+        Assert.Contains("text GuideExpert: 30", show);
         Assert.Contains("text GuideTasks: Bonus tasks:\nServe 3 client(s)\nDo not miss more than 1 client(s)", show);
         Assert.Contains("text GuideNew: New: juicer, freezer", show);
         Assert.Contains("text GuideUpgrades: Upgrades: blender speed, blender trays", show);
