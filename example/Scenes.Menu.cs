@@ -40,7 +40,7 @@ public static partial class Scenes
         var click = prefab.AddComponent<Button>();
         var profile = Add<UIButtonProfile>(prefab, "textNameProfile", Label(prefab, "ProfileName"), "spriteOn", new Sprite { name = "profile_on" }, "image", image);
         click.onClick.AddListener(profile.Click);
-        Button(prefab, "Remove", profile.Remove);
+        Button(prefab, "Remove", profile.Remove).onClick.AddListener(() => prefab.SetActive(false));
 
         var menu = Add<MainMenuManager>(Obj("MainMenuManager"), "buttonProfilePrefab", profile, "containerProfiles", Obj("Profiles", canvas).transform);
         Localized<LocalizationText>(Label(Button(canvas, "ButtonPlay", menu.Play).gameObject, "PlayText"), "menu_txt_play");
@@ -130,7 +130,7 @@ public static partial class Scenes
         close.onClick.AddListener(() => back.gameObject.SetActive(true));
     }
 
-    // the guide of each level of world 1: picture|new objects|upgrades|tips
+    // the guide of each of the map's 60 levels: picture|new objects|upgrades|tips; past level 10 they are empty
     static List<GuideLevelData> GuideData()
     {
         string[] rows =
@@ -141,7 +141,7 @@ public static partial class Scenes
             "guide10|table|floor walls|tutorial_hnt_level1_hint14",
         };
         var list = new List<GuideLevelData>();
-        foreach (var row in rows)
+        foreach (var row in rows.Concat(Enumerable.Repeat("|||", 60 - rows.Length)))
         {
             var f = row.Split('|');
             var data = ScriptableObject.CreateInstance<GuideLevelData>();

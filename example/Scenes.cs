@@ -1,5 +1,6 @@
 // The content of the game's scenes and prefabs, as the editor would hold it: GameObjects, components and
 // serialized values. No logic: the game's own scripts do the work.
+using System;
 using System.Collections.Generic;
 using Cyvatix.PanelSystem;
 using Cyvatix.Profiles;
@@ -28,6 +29,10 @@ public static partial class Scenes
         EngineHost.RegisterScene(TransitionManager.idSceneMetaMap, MetaMap);
         EngineHost.RegisterScene(TransitionManager.idSceneLoader, Loader);
         EngineHost.RegisterScene(TransitionManager.idSceneGuides, Guides);
+        foreach (int comics in new[] { TransitionManager.idSceneComics1, TransitionManager.idSceneComics2, TransitionManager.idSceneComics3, TransitionManager.idSceneComics5, TransitionManager.idSceneComics7 })
+        {
+            EngineHost.RegisterScene(comics, Comics);
+        }
         for (int world = 1; world <= 3; world++)
         {
             int w = world;
@@ -136,7 +141,8 @@ public static partial class Scenes
         Obj("LevelsData").AddComponent<LevelsData>();
         Obj("ConfigsData").AddComponent<ConfigsData>();
         Obj("UserData").AddComponent<UserData>();
-        Add<ProjectSettings>(Obj("ProjectSettings"), "copyright", "© 2026 Program", "isTrophiesEnabled", true);
+        Add<ProjectSettings>(Obj("ProjectSettings"), "copyright", "© 2026 Program", "isTrophiesEnabled", true,
+            "isLORVOZA_Survey", Environment.GetEnvironmentVariable("GAME_SURVEY_BUILD") == "1");
         Add<LocalizationManager>(Obj("LocalizationManager"), "m_language", language);
         Obj("AudioManager").AddComponent<Cyvatix.Audio.AudioManager>();
         Obj("GamePlatformManager").AddComponent<GamePlatformManager>();
@@ -173,6 +179,13 @@ public static partial class Scenes
             }
             return commonFields;
         }
+    }
+
+    // a comics scene (before levels 1, 7, 9, 21, 41): Continue goes on to the level's shop or game
+    static void Comics()
+    {
+        Globals();
+        Label(Button(Obj("Canvas"), "ButtonContinue", () => TransitionManager.I.LoadShop(TransitionManager.I.TargetLevel, false)).gameObject, "ContinueText", "Continue");
     }
 
     // the loader scene: shows a label and hands on to the scene TransitionManager aims at

@@ -29,6 +29,11 @@ public class CustomerManager : LocalSingletonBehaviour<CustomerManager>
         }
     }
 
+    private void Start()
+    {
+        LocalSingletonBehaviour<ClocksController>.I.UpdateClients(RemainedClients());
+    }
+
     #region PublicMethods
     public void AddClientInQueue(float time)
     {
@@ -67,6 +72,7 @@ public class CustomerManager : LocalSingletonBehaviour<CustomerManager>
                 queue.RemoveAt(i);
                 i--;
                 GetController(table).Seat(client, table);
+                LocalSingletonBehaviour<ClocksController>.I.UpdateClients(RemainedClients());
             }
         }
     }

@@ -107,10 +107,10 @@ public class LevelDataTests : GameTest
         var data = new GameObject("LevelsData").AddComponent<LevelsData>();
         data.LoadLevels();
         Assert.True(data.IsLoaded);
-        Assert.Equal(22, data.CountLevels);
-        Assert.True(data.IsExist(41));
-        Assert.False(data.IsExist(22));
-        Assert.Null(data.GetLevel(22));
+        Assert.Equal(60, data.CountLevels);
+        Assert.True(data.IsExist(60));
+        Assert.False(data.IsExist(61));
+        Assert.Null(data.GetLevel(61));
 
         var level = data.GetLevel(3);
         Assert.Equal(new[] { 1, 3 }, level.Tables.Select(x => x.Number));

@@ -44,6 +44,8 @@ public class MenuJobsTests : GameTest
 
         EngineHost.Click(buttons[1].transform.Find("Remove").gameObject);
         Assert.Equal(new[] { "default" }, ProfilesManager.Instance.Profiles.Select(x => x.Name));
+        Assert.False(buttons[1].gameObject.activeSelf);
+        Assert.DoesNotContain("anna", Show());
         string saved = File.ReadAllText(Path.Combine(DataPath, "profiles.json"));
         Assert.DoesNotContain("default", saved);
         Assert.DoesNotContain("piasters", saved);
@@ -99,7 +101,7 @@ public class MenuJobsTests : GameTest
         Assert.True(Find("Level02").transform.Find("Passed").gameObject.activeSelf);
         Assert.False(Find("Level03").transform.Find("Passed").gameObject.activeSelf);
         Assert.True(Find("Level04").transform.Find("Lock").gameObject.activeSelf);
-        Assert.False(Find("Level22").activeSelf);
+        Assert.False(Interactable("Level22"));
         Assert.False(Find("CoverWorld1").activeSelf);
         Assert.Equal(3, MetaMapManager.I.UILevelFlag.TargetLevel);
         string show = Show();
@@ -160,6 +162,8 @@ public class MenuJobsTests : GameTest
         TransitionManager.I.LoadShop(7);
         EngineHost.Frame();
         Assert.Equal(TransitionManager.idSceneComics2, Scene);
+        Run("click ButtonContinue", "frames 1");
+        Assert.Equal(TransitionManager.idSceneShopWorld01, Scene);
         TransitionManager.I.LoadShop(21, false);
         EngineHost.Frame();
         Assert.Equal(TransitionManager.idSceneGameWorld02, Scene);
@@ -191,7 +195,7 @@ public class MenuJobsTests : GameTest
         Load("guides");
         Run("frames 1");
         var buttons = Find("Content").GetComponentsInChildren<GuideUIButton>();
-        Assert.Equal(22, buttons.Length);
+        Assert.Equal(60, buttons.Length);
         Assert.Equal(new[] { true, true, true, true, false }, buttons.Take(5).Select(x => x.GetComponent<Button>().interactable));
         Assert.Equal("Level 21", buttons[20].GetComponentInChildren<Text>().text);
         Assert.Contains("text Header: Guide", Show());
@@ -226,6 +230,20 @@ public class MenuJobsTests : GameTest
         Assert.True(Find("LevelsWindow").activeSelf);
         Run("click ButtonBack", "frames 1");
         Assert.Equal(1, Scene);
+
+        // past level 10 the guides are empty: only the level's own numbers show
+        for (int level = 4; level <= 10; level++)
+        {
+            Save(level, 200);
+        }
+        Load("guides");
+        Run("frames 1");
+        EngineHost.Click(Find("Content").GetComponentsInChildren<GuideUIButton>()[10].gameObject);
+        Run("frames 2", "click ButtonNext");
+        show = Show();
+        Assert.Contains("text GuideHeader: Level 11", show);
+        Assert.Contains("windows: PanelGuide", show);
+        Assert.False(Find("GuideNew").activeSelf || Interactable("ButtonNext"));
     }
 
     // J19: authors window closes; the sprite loader outlives scenes until Suicide; HUD pieces
@@ -249,9 +267,6 @@ public class MenuJobsTests : GameTest
         Scenes.Label(hud, "Money").gameObject.AddComponent<MoneyBar>();
         NotificationCenter.DefaultCenter().PostNotification(null, "OnMoneyCountChanged", 120);
         Assert.Equal("$ 120", Find("Money").GetComponent<TextMeshProUGUI>().text);
-        Scenes.Add<ClocksController>(hud, "countClientsText", Scenes.Label(hud, "Clients"));
-        ClocksController.I.UpdateClients(7);
-        Assert.Equal("7", Find("Clients").GetComponent<TextMeshProUGUI>().text);
 
         UIBar bar = null;
         EngineHost.Build(() => bar = Scenes.Add<UIBar>(hud, "fill", Scenes.Picture(hud, "Fill"), "background", Scenes.Picture(hud, "Back"),
@@ -288,6 +303,14 @@ public class MenuJobsTests : GameTest
         var position = arrow.transform.position;
         Assert.True(position.x != 100 && Mathf.Abs(position.x - 100) <= 25);
         Assert.Equal(50f, position.y);
+
+        // the clocks count the clients still to come: three in level 2, one fewer once the first is seated
+        UserData.I.SaveTutorialTurnState(true);
+        Scenes.StartLevel(2);
+        Run("frames 1");
+        Assert.Contains("text ClientsCount: 3", Show());
+        Run("wait 3");
+        Assert.Contains("text ClientsCount: 2", Show());
     }
 
     // J20: each loader finds its asset by its path, null when absent

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -67,9 +68,9 @@ public class MenuRulesTests : GameTest
     {
         Load("metamap");
         Run("frames 1");
-        Assert.Null(LevelsData.I.GetLevel(22));
-        Assert.False(LevelsData.I.IsExist(22));
-        Assert.True(LevelsData.I.IsExist(21));
+        Assert.Null(LevelsData.I.GetLevel(61));
+        Assert.False(LevelsData.I.IsExist(61));
+        Assert.True(LevelsData.I.IsExist(60));
         Run("click ButtonPlay", "frames 20");
         Assert.Equal(TransitionManager.idSceneMetaMap, SceneManager.GetActiveScene().buildIndex);
     }
@@ -84,7 +85,9 @@ public class MenuRulesTests : GameTest
         {
             MenuJobsTests.Save(level, 200);
         }
+        // a guide list shorter than the map: the guides of levels 1-10 only
         Load("guides");
+        ((List<GuideLevelData>)typeof(GuideManager).GetField("_guideLevelsData", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GuideManager.I)).RemoveRange(10, 50);
         Run("frames 1");
         EngineHost.Click(Find("Content").GetComponentsInChildren<GuideUIButton>()[9].gameObject);
         Assert.Equal("Level 10", Find("GuideHeader").GetComponent<Text>().text);

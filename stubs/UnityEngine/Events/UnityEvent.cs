@@ -1,6 +1,9 @@
 // Stand-in for UnityEngine.Events: listeners held as delegates; a cloned prefab's listeners point into the clone, as persistent calls do.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine.Events
 {
@@ -16,12 +19,28 @@ namespace UnityEngine.Events
         protected void AddCall(Delegate call) => m_calls.Add(call);
         protected void RemoveCall(Delegate call) => m_calls.RemoveAll(d => d.Equals(call));
 
-        // a copy with the same listeners (Instantiate); a listener on an object of the cloned hierarchy calls its clone
+        // a copy with the same listeners (Instantiate); a listener on an object of the cloned hierarchy calls its clone,
+        // and one with an argument (a lambda over such an object, e.g. SetActive(false)) calls it on the clone
         internal UnityEventBase CloneEvent(Dictionary<Object, Object> map)
         {
             var copy = (UnityEventBase)Activator.CreateInstance(GetType(), true);
             foreach (var d in m_calls)
-                copy.m_calls.Add(d.Target is Object o && map.TryGetValue(o, out var clone) ? Delegate.CreateDelegate(d.GetType(), clone, d.Method) : d);
+            {
+                var target = CloneTarget(d.Target, map);
+                copy.m_calls.Add(target == d.Target ? d : Delegate.CreateDelegate(d.GetType(), target, d.Method));
+            }
+            return copy;
+        }
+
+        static object CloneTarget(object target, Dictionary<Object, Object> map)
+        {
+            if (target is Object o) return map.TryGetValue(o, out var clone) ? clone : o;
+            var captured = target?.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                .Where(f => f.GetValue(target) is Object v && map.ContainsKey(v)).ToList();
+            if (captured == null || captured.Count == 0) return target;
+            var copy = RuntimeHelpers.GetUninitializedObject(target.GetType());
+            foreach (var f in target.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                f.SetValue(copy, captured.Contains(f) ? map[(Object)f.GetValue(target)] : f.GetValue(target));
             return copy;
         }
     }
