@@ -148,11 +148,11 @@ public static partial class Scenes
         Obj("GamePlatformManager").AddComponent<GamePlatformManager>();
         var initialiser = Obj("ProfileInitialiser");
         var crypt = Add<Cyvatix.Tools.XorCryptProvider>(initialiser, "key", "Program");
-        Add<ProfileInitialiser>(initialiser, "crypt", crypt, "defaultPlayerFields", PlayerFields, "commonFields", CommonFields, "version", 1f);
+        Add<ProfileInitialiser>(initialiser, "crypt", crypt, "defaultPlayerFields", PlayerFields, "commonFields", EngineHost.CreatePrefab("Common"), "version", 1f);
         Obj("ResourcesManager").AddComponent<ResourcesManager>();
     }
 
-    static GameObject playerFields, commonFields;
+    static GameObject playerFields;
 
     static GameObject PlayerFields
     {
@@ -165,19 +165,6 @@ public static partial class Scenes
                 Add<BoolValueProvider>(playerFields, "Name", "tutorialturnstate", "Value", false);
             }
             return playerFields;
-        }
-    }
-
-    static GameObject CommonFields
-    {
-        get
-        {
-            if (commonFields == null)
-            {
-                commonFields = EngineHost.CreatePrefab("Common");
-                Add<StringValueProvider>(commonFields, "Name", "language", "Value", "en");
-            }
-            return commonFields;
         }
     }
 

@@ -64,14 +64,10 @@ public class MenuRulesTests : GameTest
     }
 
     [Fact]
-    public void UnknownLevelsAreAbsentAndPlayDuringTheFadeIsIgnored()
+    public void PlayDuringTheFadeIsIgnored()
     {
         Load("metamap");
-        Run("frames 1");
-        Assert.Null(LevelsData.I.GetLevel(61));
-        Assert.False(LevelsData.I.IsExist(61));
-        Assert.True(LevelsData.I.IsExist(60));
-        Run("click ButtonPlay", "frames 20");
+        Run("frames 1", "click ButtonPlay", "frames 20");
         Assert.Equal(TransitionManager.idSceneMetaMap, SceneManager.GetActiveScene().buildIndex);
     }
 

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -51,8 +50,8 @@ namespace RENDATIA
             {
                 onBeforeClose.Invoke();
             }
-            UiController.Close(name, CLOSE_TRIGGER);
-            StartCoroutine(WaitClose(name, onAfterClose));
+            // третий параметр UiController.Close вызывается, когда страница закрылась
+            UiController.Close(name, CLOSE_TRIGGER, onAfterClose);
         }
 
         // объект первой панели окна
@@ -90,18 +89,6 @@ namespace RENDATIA
         {
             var pages = (List<UiPage>)pagesField.GetValue(UiController.Instance);
             return pages.FirstOrDefault(x => x.Name == name);
-        }
-
-        IEnumerator WaitClose(string name, Action onAfterClose)
-        {
-            while (UiController.IsOpen(name))
-            {
-                yield return null;
-            }
-            if (onAfterClose != null)
-            {
-                onAfterClose.Invoke();
-            }
         }
 
         #endregion

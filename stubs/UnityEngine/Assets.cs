@@ -28,7 +28,6 @@ namespace UnityEngine
     {
         static readonly Dictionary<(string, Type), Object> s_cache = new Dictionary<(string, Type), Object>();
 
-        internal static void ClearCache() => s_cache.Clear();
 
         // a host-registered asset, else a blank T for a file Resources/<path>.*, else null
         public static T Load<T>(string path) where T : Object

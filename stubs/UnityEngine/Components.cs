@@ -3,16 +3,14 @@ namespace UnityEngine
 {
     public class AudioSource : Behaviour
     {
-        bool m_paused;
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
         public float volume { get; set; } = 1f;
         public bool isPlaying { get; private set; }
 
-        public void Play() { isPlaying = clip != null; m_paused = false; }
-        public void Stop() { isPlaying = false; m_paused = false; }
-        public void Pause() { m_paused = isPlaying; isPlaying = false; }
-        public void UnPause() { if (m_paused) isPlaying = true; m_paused = false; }
+        public void Play() { isPlaying = clip != null; }
+        public void Stop() { isPlaying = false; }
+        public void Pause() { isPlaying = false; }
     }
 
     public sealed class CanvasGroup : Behaviour

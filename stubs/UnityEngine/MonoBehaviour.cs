@@ -66,7 +66,6 @@ namespace UnityEngine
     {
         public WWW(string url) { this.url = url; }
         public string url { get; }
-        public bool isDone => true;
         public string text
         {
             get

@@ -27,7 +27,6 @@ namespace UnityEngine
         internal static HashSet<int> s_mouse = new HashSet<int>();
         internal static HashSet<KeyCode> s_keys = new HashSet<KeyCode>();
 
-        public static Vector3 mousePosition => EngineHost.MousePosition;
         public static bool GetMouseButtonDown(int button) => s_mouse.Contains(button);
         public static bool GetMouseButtonUp(int button) => s_mouse.Contains(button);
         public static bool GetKeyDown(KeyCode key) => s_keys.Contains(key);
@@ -59,7 +58,6 @@ namespace UnityEngine
         public static void Log(object message) => EngineHost.LogMessages.Add("Log: " + message);
         public static void LogWarning(object message) => Write("Warning: " + message);
         public static void LogError(object message) => Write("Error: " + message);
-        public static void LogException(Exception exception) => LogError(exception);
 
         static void Write(string line)
         {

@@ -31,8 +31,7 @@ namespace UnityEngine
         public Quaternion rotation { get => m_localRotation; set => m_localRotation = value; }
         public Vector3 localScale { get => m_localScale; set => m_localScale = value; }
         public Vector3 localEulerAngles { get => m_localRotation.eulerAngles; set => m_localRotation = Quaternion.Euler(value); }
-        public Vector3 right => Vector3.right;
-        public Vector3 up => Vector3.up;
+        public Vector3 right => new Vector3(1, 0, 0);
         public Vector3 forward => Vector3.forward;
 
         public void SetParent(Transform parent) => SetParent(parent, true);
@@ -75,12 +74,10 @@ namespace UnityEngine
 
     public class RectTransform : Transform
     {
-        internal Vector2 m_sizeDelta = new Vector2(100, 100), m_anchorMin = new Vector2(0.5f, 0.5f),
-            m_anchorMax = new Vector2(0.5f, 0.5f), m_pivot = new Vector2(0.5f, 0.5f);
+        internal Vector2 m_sizeDelta = new Vector2(100, 100), m_anchorMin = new Vector2(0.5f, 0.5f), m_pivot = new Vector2(0.5f, 0.5f);
 
         public Vector2 sizeDelta { get => m_sizeDelta; set => m_sizeDelta = value; }
         public Vector2 anchorMin { get => m_anchorMin; set => m_anchorMin = value; }
-        public Vector2 anchorMax { get => m_anchorMax; set => m_anchorMax = value; }
         public Vector2 pivot { get => m_pivot; set => m_pivot = value; }
 
         // the local x/y (anchors and pivot are not laid out)
@@ -95,7 +92,7 @@ namespace UnityEngine
         internal void CopyFrom(RectTransform s)
         {
             m_localPosition = s.m_localPosition; m_localRotation = s.m_localRotation; m_localScale = s.m_localScale;
-            m_sizeDelta = s.m_sizeDelta; m_anchorMin = s.m_anchorMin; m_anchorMax = s.m_anchorMax; m_pivot = s.m_pivot;
+            m_sizeDelta = s.m_sizeDelta; m_anchorMin = s.m_anchorMin; m_pivot = s.m_pivot;
         }
     }
 }

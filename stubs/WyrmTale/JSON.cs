@@ -1,12 +1,9 @@
-// Stand-in for WyrmTale.JSON (the JSON library LevelsData uses): parsing and writing handed to System.Text.Json.
+// Stand-in for WyrmTale.JSON (the JSON library LevelsData uses): parsing handed to System.Text.Json.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
-using System.Text;
-using System.Text.Encodings.Web;
 using System.Text.Json;
 
 namespace WyrmTale
@@ -24,13 +21,6 @@ namespace WyrmTale
 
         public string serialized
         {
-            get
-            {
-                var ms = new MemoryStream();
-                using (var w = new Utf8JsonWriter(ms, new JsonWriterOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping }))
-                    Write(w, this);
-                return Encoding.UTF8.GetString(ms.ToArray());
-            }
             set
             {
                 var options = new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip };
@@ -49,8 +39,6 @@ namespace WyrmTale
         }
 
         public int ToInt(string key) => this[key] == null ? 0 : Convert.ToInt32(this[key], CultureInfo.InvariantCulture);
-        public float ToFloat(string key) => this[key] == null ? 0f : Convert.ToSingle(this[key], CultureInfo.InvariantCulture);
-        public bool ToBoolean(string key) => this[key] != null && Convert.ToBoolean(this[key], CultureInfo.InvariantCulture);
         public string ToString(string key) => this[key] == null ? "" : Convert.ToString(this[key], CultureInfo.InvariantCulture);
 
         static object Read(JsonElement e)
@@ -67,29 +55,6 @@ namespace WyrmTale
                 case JsonValueKind.True: return true;
                 case JsonValueKind.False: return false;
                 default: return null;
-            }
-        }
-
-        static void Write(Utf8JsonWriter w, object v)
-        {
-            switch (v)
-            {
-                case null: w.WriteNullValue(); break;
-                case JSON j:
-                    w.WriteStartObject();
-                    foreach (var p in j.fields) { w.WritePropertyName(p.Key); Write(w, p.Value); }
-                    w.WriteEndObject();
-                    break;
-                case string s: w.WriteStringValue(s); break;
-                case bool b: w.WriteBooleanValue(b); break;
-                case float f: w.WriteNumberValue(f); break;
-                case double d: w.WriteNumberValue(d); break;
-                case IEnumerable list:
-                    w.WriteStartArray();
-                    foreach (var x in list) Write(w, x);
-                    w.WriteEndArray();
-                    break;
-                default: w.WriteNumberValue(Convert.ToDecimal(v, CultureInfo.InvariantCulture)); break;
             }
         }
     }

@@ -17,9 +17,7 @@ namespace Cyvatix.Profiles
 
         private static ProfilesManager instance;
 
-        private BaseValueProvider[] m_commonProviders = new BaseValueProvider[0];
         private BaseValueProvider[] m_defaultProviders = new BaseValueProvider[0];
-        private float m_version;
         private List<Profile> m_profiles = new List<Profile>();
 
         public static ProfilesManager Instance
@@ -60,9 +58,7 @@ namespace Cyvatix.Profiles
 
         public void Initialize(BaseValueProvider[] common, BaseValueProvider[] defaults, float version, ICrypt crypt)
         {
-            m_commonProviders = common;
             m_defaultProviders = defaults;
-            m_version = version;
             Crypter = crypt;
             Load();
             IsInitialized = true;

@@ -15,7 +15,6 @@ namespace UnityEngine.Events
     {
         internal List<Delegate> m_calls = new List<Delegate>();
 
-        public void RemoveAllListeners() => m_calls.Clear();
         protected void AddCall(Delegate call) => m_calls.Add(call);
         protected void RemoveCall(Delegate call) => m_calls.RemoveAll(d => d.Equals(call));
 
