@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 
 namespace UnityEngine.Events
 {
@@ -31,15 +30,16 @@ namespace UnityEngine.Events
             return copy;
         }
 
+        static readonly MethodInfo s_memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+
         static object CloneTarget(object target, Dictionary<Object, Object> map)
         {
             if (target is Object o) return map.TryGetValue(o, out var clone) ? clone : o;
             var captured = target?.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
                 .Where(f => f.GetValue(target) is Object v && map.ContainsKey(v)).ToList();
             if (captured == null || captured.Count == 0) return target;
-            var copy = RuntimeHelpers.GetUninitializedObject(target.GetType());
-            foreach (var f in target.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                f.SetValue(copy, captured.Contains(f) ? map[(Object)f.GetValue(target)] : f.GetValue(target));
+            var copy = s_memberwiseClone.Invoke(target, null);
+            foreach (var f in captured) f.SetValue(copy, map[(Object)f.GetValue(target)]);
             return copy;
         }
     }
