@@ -116,7 +116,7 @@ public static partial class Scenes
         juiceProgress.SetActive(false);
 
         var bins = Enumerable.Range(1, 3).Select(i => Add<FruitbinController>(At(Obj("Fruitbin" + i, hall), -1300, 300 * i - 600), "ingredientValue", i)).ToArray();
-        At(Obj("Trashbin", hall), 1300, -500).AddComponent<InteractiveObject>();
+        At(Obj("Trashbin", hall), 1300, -500).AddComponent<TrashbinController>();
 
         var managers = Obj("Managers");
         Add<LevelInitManager>(managers, "characterSpriteController", waiter.AddComponent<CharacterSpriteController>());

@@ -84,6 +84,8 @@ public class ClientController : MonoBehaviour
 
     public void Leave()
     {
+        // OrdersManager забывает заказы ушедшего клиента, чтобы не подсвечивать следующего за этим столом
+        NotificationCenter.DefaultCenter().PostNotification(this, "OnOrderAdded", new List<ClientOrder>());
         Client = null;
         table = null;
         countVisits = 0;

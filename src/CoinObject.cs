@@ -18,9 +18,10 @@ public class CoinObject : InteractiveObject
         }
     }
 
+    // забранная монета (Payment 0) больше не кликается
     public override void OnPointerDown(PointerEventData eventData)
     {
-        if (LocalSingletonBehaviour<LevelLoopManager>.I.CanTakeLoot && pointers.Count < 1)
+        if (LocalSingletonBehaviour<LevelLoopManager>.I.CanTakeLoot && Payment > 0 && pointers.Count < 1)
         {
             base.OnPointerDown(eventData);
         }

@@ -93,6 +93,37 @@ public class GameRulesTests : GameSceneTest
         Assert.False(Find("Coin(Clone)").activeSelf);
     }
 
+    // a coin clicked again while it is being taken keeps no pointer into the pool
+    [Fact]
+    public void ATakenCoinIsNotClickedAgain()
+    {
+        Play(1);
+        Run("wait 1.2", "click Table01", "click Fruitbin1", "click Table01", "click Table01", "wait 3");
+        Run("click Coin(Clone)", "click Fruitbin1", "click Coin(Clone)", "wait 2");
+        Assert.Empty(Get<CoinObject>("Coin(Clone)").pointers);
+        Assert.Equal(5, LevelLoopManager.I.MoneyLevel);
+    }
+
+    // the fruit client leaves unserved; the fruit carried then doesn't highlight the meat client seated after him
+    [Fact]
+    public void ALeftClientsOrdersHighlightNobody()
+    {
+        Play(1);
+        Run("wait 1.2", "click Table01", "wait 16", "click Fruitbin1", "wait 2");
+        Assert.Equal(3, Client("Table01").Client.Type);
+        Assert.False(Client("Table01").Highlighted);
+    }
+
+    // the trash bin takes all the waiter carries, so the client's order stays open
+    [Fact]
+    public void TheTrashBinEmptiesTheWaitersHands()
+    {
+        Play(1);
+        Run("wait 1.2", "click Table01", "click Fruitbin1", "click Fruitbin1", "click Trashbin", "click Table01", "wait 6");
+        Assert.Empty(QueueManager.I.agentController.Inventory);
+        Assert.Single(Client("Table01").OpenOrders);
+    }
+
     [Fact]
     public void TutorialsSwitchedOffSkipTheSiren()
     {

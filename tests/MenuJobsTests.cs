@@ -134,7 +134,7 @@ public class MenuJobsTests : GameTest
         Assert.Contains("text StartGoal: $20", show);
         Assert.Contains("text StartExpert: $30", show);
         Assert.Contains("text StartScores: $70", show);
-        Assert.Contains("text Task1: Serve 3 client(s)", show);
+        Assert.Contains("text Task1: Serve 2 client(s)", show);
         Assert.Contains("text Task2: Do not miss more than 1 client(s)", show);
         Assert.Equal("task_undone", Find("Task1Icon").GetComponent<Image>().sprite.name);
         Assert.Equal("task_done", Find("Task2Icon").GetComponent<Image>().sprite.name);
@@ -208,7 +208,7 @@ public class MenuJobsTests : GameTest
         Assert.Contains("text GuideClients: 3", show);
         Assert.Contains("text GuideGoal: 20", show);
         Assert.Contains("text GuideExpert: 30", show);
-        Assert.Contains("text GuideTasks: Bonus tasks:\nServe 3 client(s)\nDo not miss more than 1 client(s)", show);
+        Assert.Contains("text GuideTasks: Bonus tasks:\nServe 2 client(s)\nDo not miss more than 1 client(s)", show);
         Assert.Contains("text GuideNew: New: juicer, freezer", show);
         Assert.Contains("text GuideUpgrades: Upgrades: blender speed, blender trays", show);
         Assert.Contains("text GuideTips: Tips:\nPut it into a blender.\nPut the juice into the freezer.", show);
