@@ -115,7 +115,8 @@ public class BarController : ObjectController, IUpgradeObject
                 SetTraies(upgradeValue.Value);
                 break;
             case "Bar1Speed":
-                SetTimeMultiplier(upgradeValue.Value);
+                SetTimeMultiplier(System.Convert.ToSingle(GlobalSingletonBehaviour<ConfigsData>.I.GetObjectPropertieValue(
+                    string.Format("Bar1Speed_{0}", upgradeValue.Value), "TimeMultiplier")));
                 break;
         }
     }
@@ -191,7 +192,7 @@ public class BarController : ObjectController, IUpgradeObject
                     progressBar.value = deltaTime / timeCooking;
                     yield return null;
                 }
-                if (!AnyPlaceIsFree() && orderQueue.Count >= 0)
+                if (!AnyPlaceIsFree() && orderQueue.Count == 0)
                 {
                     NotificationCenter.DefaultCenter().PostNotification(this, "OnOrdersQueueEmpty");
                 }
@@ -216,7 +217,7 @@ public class BarController : ObjectController, IUpgradeObject
                 _grillEffect.SetActive(false);
                 foreach (var plate in BarPlates)
                 {
-                    plate.CurrentCookPlate = (currentCookingOrder.Sender as BarPlate);
+                    plate.CurrentCookPlate = null;
                 }
                 currentCookingOrder = null;
                 progressBar.gameObject.SetActive(false);

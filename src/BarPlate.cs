@@ -50,7 +50,7 @@ public class BarPlate : InteractiveObject, INotificationCallback
     {
         if(CurrentCookPlate == this)
         {
-            while(pointers.Count>=1)
+            while(pointers.Count>1)
             {
                 CleanPointer();
             }

@@ -15,7 +15,8 @@ public class CopyrightText : LocalizationObject
     protected override void Start()
     {
         // Добывает Text, если он не задан.
-        m_text = m_text ?? GetComponent<TextMeshProUGUI>();
+        if (m_text == null)
+            m_text = GetComponent<TextMeshProUGUI>();
 
         // Сообщение об ошибке, если Text не задан.
         if (m_text == null)

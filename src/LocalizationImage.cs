@@ -18,7 +18,8 @@ public class LocalizationImage : LocalizationObject
     protected override void Start()
     {
         // Добывает Image, если он не задан.
-        m_image = m_image ?? GetComponent<UnityEngine.UI.Image>();
+        if (m_image == null)
+            m_image = GetComponent<UnityEngine.UI.Image>();
 
         // Сообщение об ошибке, если Image не задан.
         if (m_image == null)

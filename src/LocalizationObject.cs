@@ -53,6 +53,11 @@ public abstract class LocalizationObject : MonoBehaviour
         GlobalSingletonBehaviour<LocalizationManager>.Instance.OnChangeLanguage.AddListener(HandleChangeLanguage);
     }
 
+    private void OnDestroy()
+    {
+        GlobalSingletonBehaviour<LocalizationManager>.Instance.OnChangeLanguage.RemoveListener(HandleChangeLanguage);
+    }
+
     private void HandleChangeLanguage(string language)
     {
         UpdateValue();

@@ -160,5 +160,8 @@ public class SirenUpgradesManager : LocalSingletonBehaviour<SirenUpgradesManager
         LocalSingletonBehaviour<LevelLoopManager>.I.TimerIsUnlock = true;
         LocalSingletonBehaviour<LevelLoopManager>.I.OrderIsOpen = true;
         NotificationCenter.DefaultCenter().PostNotification(this, "SetActiveAllObjects", true);
+        LocalSingletonBehaviour<TutorialManager>.I.TutorialButton.SetActive(false);
+        LocalSingletonBehaviour<TutorialManager>.I.LaunchTutorialImplementation();
+        SirenEnd = true;
     }
 }

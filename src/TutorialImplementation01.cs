@@ -129,7 +129,7 @@ public class TutorialImplementation01 : TutorialImplementation
 		{
 			StopObserve("OnMenuGived");
 			Debug.Log("OnMenuGived");
-			cacheTableFruit.CanClick = false;
+			cacheTableMeatSauce.CanClick = false;
 		}
 	}
 
@@ -214,7 +214,7 @@ public class TutorialImplementation01 : TutorialImplementation
 		else if (((Ingredient)notification.data).Name.Equals("014_Meat01_Souse01"))
 		{
 			NotificationCenter.DefaultCenter().PostNotification(this, "TurnOffObject", "SaucePipe01");
-			LocalSingletonBehaviour<TutorialManager>.I.SetArrow(cacheTableMeat.gameObject, SidesTutorialArrow.Bot, 100f);
+			LocalSingletonBehaviour<TutorialManager>.I.SetArrow(cacheTableMeatSauce.gameObject, SidesTutorialArrow.Bot, 100f);
 			LocalSingletonBehaviour<UIManagerGame>.I.ShowPanelHint(GlobalSingletonBehaviour<LocalizationManager>.Instance.GetText("tutorial_hnt_level21_hint8"), true, null, null, null, LocalSingletonBehaviour<TutorialManager>.I.GetPositionPanelHint(new Vector3(0f, 0f, LocalSingletonBehaviour<UIManagerGame>.I.GetSizePanelHint().z), SidesTutorialArrow.Bot), false, false, 1f);
 
 			StartObserve("OnOrderCompleted");

@@ -64,7 +64,7 @@ public class TutorialImplementation04 : TutorialImplementation
             NotificationCenter.DefaultCenter().PostNotification(this, "TurnOnObject", "Blender02");
             NotificationCenter.DefaultCenter().PostNotification(this, "TurnOnObject", "Blender03");
             NotificationCenter.DefaultCenter().PostNotification(this, "TurnOnObject", "Blender04");
-            NotificationCenter.DefaultCenter().PostNotification(this, "TurnOffObject", "Fruitbin3");
+            NotificationCenter.DefaultCenter().PostNotification(this, "TurnOffObject", "Fruitbin1");
             LocalSingletonBehaviour<UIManagerGame>.I.ShowPanelHint(GlobalSingletonBehaviour<LocalizationManager>.Instance.GetText("tutorial_hnt_level4_hint3"), true, null, null, null, LocalSingletonBehaviour<TutorialManager>.I.GetPositionPanelHint(new Vector3(LocalSingletonBehaviour<UIManagerGame>.I.GetSizePanelHint().x, 0f, 0f), SidesTutorialArrow.Left), false, false, 1f);
             StartObserve("RemoveFromInventory");
         }

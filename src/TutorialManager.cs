@@ -150,7 +150,7 @@ public class TutorialManager : LocalSingletonBehaviour<TutorialManager>
 
         if (ArrowTutorial != null)
         {
-            SetArrow(pos, (SidesTutorialArrow)Random.Range(0, 4), offset);
+            SetArrow(pos, (SidesTutorialArrow)Random.Range(1, 5), offset);
         }
     }
 
@@ -163,7 +163,7 @@ public class TutorialManager : LocalSingletonBehaviour<TutorialManager>
 
         if (ArrowTutorial != null)
         {
-            SetArrow(target.transform.position, (SidesTutorialArrow)Random.Range(0, 4), offset);
+            SetArrow(target.transform.position, (SidesTutorialArrow)Random.Range(1, 5), offset);
         }
     }
 
@@ -189,7 +189,7 @@ public class TutorialManager : LocalSingletonBehaviour<TutorialManager>
 
         if (side.Equals(SidesTutorialArrow.None))
         {
-            side = (SidesTutorialArrow)Random.Range(0, 4);
+            side = (SidesTutorialArrow)Random.Range(1, 5);
         }
 
         if (ArrowTutorial != null)
@@ -238,7 +238,7 @@ public class TutorialManager : LocalSingletonBehaviour<TutorialManager>
 
         if (side.Equals(SidesTutorialArrow.None))
         {
-            side = (SidesTutorialArrow)Random.Range(0, 4);
+            side = (SidesTutorialArrow)Random.Range(1, 5);
         }
 
         if (ArrowTutorial != null)
@@ -312,7 +312,7 @@ public class TutorialManager : LocalSingletonBehaviour<TutorialManager>
             case SidesTutorialArrow.Right:
                 return new Vector3(lastPositionArrow.x + offset.x, lastPositionArrow.y, lastPositionArrow.z);
             case SidesTutorialArrow.Top:
-                return new Vector3(lastPositionArrow.x, lastPositionArrow.z + offset.z, lastPositionArrow.y);
+                return new Vector3(lastPositionArrow.x, lastPositionArrow.y + offset.z, lastPositionArrow.z);
             case SidesTutorialArrow.Bot:
                 return new Vector3(lastPositionArrow.x, lastPositionArrow.y, lastPositionArrow.z - offset.z);
             default:

@@ -49,6 +49,26 @@ public class WindowTests : GameTest
         Assert.Same(HGL.HGL_WindowManager.I, manager);
     }
 
+    // a page opened and closed with only some of its panels waits for those named, skips an unknown name and keeps the others
+    [Fact]
+    public void APageWaitsOnlyForTheNamedPanels()
+    {
+        var page = new UiPage { Name = "PanelPair" };
+        Scenes.Set(page, "m_panelsInfoList", new[] { hint, box }.Select(x => new UiPanelInfo { Panel = x.GetComponent<UiPanel>() }).ToArray());
+        pages.Add(page);
+        UiController.Open("PanelPair", new Dictionary<string, string> { { "PanelNone", "Open" }, { "PanelHint", "Open" } });
+        EngineHost.Frames(3);
+        Assert.True(page.IsOpen && !page.IsOpening);
+
+        UiController.Close("PanelPair", new Dictionary<string, string> { { "PanelNone", "Close" }, { "PanelHint", "Close" } });
+        EngineHost.Frames(3);
+        Assert.False(hint.GetComponent<UiPanel>().IsShowed || page.IsClosing || page.IsOpen);
+
+        UiController.Open("PanelPair", new Dictionary<string, string> { { "PanelShowBox", "Open" } });
+        EngineHost.Frames(3);
+        Assert.True(box.GetComponent<UiPanel>().IsShowed && page.IsOpen);
+    }
+
     [Fact]
     public void AnEmptyTriggerIsRefusedAndAnUnknownWindowIgnored()
     {

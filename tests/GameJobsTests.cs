@@ -227,6 +227,8 @@ public class GameJobsTests : GameSceneTest
         Run("frames 5", "key Z", "frames 5");
         Assert.Contains("windows: \n", Show());
         Assert.True(LevelLoopManager.I.TimerIsUnlock && Get<BarPlate>("Plate01").CanClick);
+        Assert.True(SirenUpgradesManager.I.SirenEnd);
+        Assert.False(Find("ButtonTutorial").activeSelf);
     }
 
     // J16: saved progress adds up; a reached tier unlocks once, goes to the platform and pops up one at a time; it is saved

@@ -190,4 +190,43 @@ public class GameRulesTests : GameSceneTest
         LevelLoopManager.I.MoneyLevel = 40;
         Assert.True(Playing("complete_expert"));
     }
+
+    // slip: a right click took the cooking plate's pointer too, and a plate that had cooked kept a pointer after one
+    [Fact]
+    public void ARightClickKeepsOnlyTheCookingPlatesPointer()
+    {
+        Play(1);
+        var plate = Get<BarPlate>("Plate01");
+        Run("click Plate01", "click Plate01", "wait 1.5", "mouse 1");
+        Assert.Single(plate.pointers);
+        Run("wait 3.5");
+        Assert.Empty(plate.pointers);
+        Run("click Fruitbin1", "click Plate01", "click Plate01", "mouse 1");
+        Assert.Empty(plate.pointers);
+    }
+
+    // slip: an arrow without a side could draw the side no case places (the origin), and never the bottom one
+    [Fact]
+    public void AnArrowWithoutASideGoesBesideItsTarget()
+    {
+        Play(1);
+        var arrow = TutorialManager.I.ArrowTutorial.transform;
+        var spots = new System.Collections.Generic.List<Vector3>();
+        var screen = new System.Collections.Generic.List<Vector3>();
+        for (int i = 0; i < 40; i++)
+        {
+            TutorialManager.I.SetArrow(new Vector3(100f, 0f, 100f), SidesTutorialArrow.None);
+            spots.Add(arrow.position);
+            TutorialManager.I.SetArrowMinigame(new Vector3(100f, 100f, 0f));
+            screen.Add(arrow.position);
+        }
+        Assert.Equal(4, spots.Distinct().Count());
+        Assert.DoesNotContain(Vector3.zero, spots);
+        Assert.Equal(4, screen.Distinct().Count());
+        Assert.DoesNotContain(Vector3.zero, screen);
+
+        // the minigame hint above the arrow takes its height from y, not from z
+        TutorialManager.I.SetArrowMinigame(new Vector3(100f, 200f, 0f), SidesTutorialArrow.Top, 50f);
+        Assert.Equal(new Vector3(100f, 330f, 0f), TutorialManager.I.GetPositionPanelHintMinigame(new Vector3(0f, 0f, 80f), SidesTutorialArrow.Top));
+    }
 }

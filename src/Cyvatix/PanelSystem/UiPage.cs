@@ -38,7 +38,7 @@ namespace Cyvatix.PanelSystem
         // сохраняет текущие данные панелей
         public void UpdateInfoPanels()
         {
-            var panels = Panels.Where(x => x.IsShowed);
+            var panels = Panels;
             m_panelsInfoList = new UiPanelInfo[panels.Count()];
             int i = 0;
             foreach (var panel in panels)
@@ -66,7 +66,7 @@ namespace Cyvatix.PanelSystem
         // открытие страницы
         public void Open(Dictionary<string, string> triggers)
         {
-            UiController.Instance.StartCoroutine(WaitAllShowing(triggers.Count()));
+            UiController.Instance.StartCoroutine(WaitAllShowing(triggers.Keys.ToList()));
             foreach (var l_trigger in triggers)
             {
                 var panel = this.Panels.FirstOrDefault(x => x.name == l_trigger.Key);
@@ -80,13 +80,13 @@ namespace Cyvatix.PanelSystem
         // закрытие открытой панели
         public void Close(Dictionary<string, string> triggers)
         {
-            UiController.Instance.StartCoroutine(WaitAllUnshowing(triggers.Where(x=>this.m_panelsNameList.FirstOrDefault(y=>y==x.Key) == null).Count()));
+            UiController.Instance.StartCoroutine(WaitAllUnshowing(triggers.Where(x=>this.m_panelsNameList.FirstOrDefault(y=>y==x.Key) == null).Select(x => x.Key).ToList()));
             foreach (var l_trigger in triggers)
             {
                 var l_panel = this.Panels.FirstOrDefault(x => x.name == l_trigger.Key);
                 if (l_panel == null)
                 {
-                    break;
+                    continue;
                 }
                 if (this.m_panelsNameList.Contains(l_panel.name))
                 {
@@ -127,10 +127,10 @@ namespace Cyvatix.PanelSystem
         }
 
         // судя по всему ждем открытия окна и обновляем информацию о панелях
-        IEnumerator WaitAllShowing(int countPanels)
+        IEnumerator WaitAllShowing(IList<string> panelsNames)
         {
             this.IsOpening = true;
-            while (this.Panels.Where(x => x.IsShowed).Count() != countPanels)
+            while (this.Panels.Any(x => panelsNames.Contains(x.name) && !x.IsShowed))
             {
                 yield return null;
             }
@@ -141,10 +141,10 @@ namespace Cyvatix.PanelSystem
         }
 
         // судя по всему ждем закрытия окна и обновляем информацию о панелях
-        IEnumerator WaitAllUnshowing(int countPanels)
+        IEnumerator WaitAllUnshowing(IList<string> panelsNames)
         {
             this.IsClosing = true;
-            while (this.Panels.Where(x => !x.IsShowed).Count() != countPanels)
+            while (this.Panels.Any(x => panelsNames.Contains(x.name) && x.IsShowed))
             {
                 yield return null;
             }
