@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Cyvatix.Audio;
 using UnityEngine;
@@ -211,8 +212,8 @@ public class GameRulesTests : GameSceneTest
     {
         Play(1);
         var arrow = TutorialManager.I.ArrowTutorial.transform;
-        var spots = new System.Collections.Generic.List<Vector3>();
-        var screen = new System.Collections.Generic.List<Vector3>();
+        var spots = new List<Vector3>();
+        var screen = new List<Vector3>();
         for (int i = 0; i < 40; i++)
         {
             TutorialManager.I.SetArrow(new Vector3(100f, 0f, 100f), SidesTutorialArrow.None);
