@@ -35,23 +35,23 @@ public class JuicerController : ObjectController, IUpgradeObject
 	public void Init()
 	{
 		this.upgrades.Clear();
-		int valueUpgradeWithName = LocalSingletonBehaviour<UpgradesManager>.I.GetValueUpgradeWithName("JuicerBlenders");
-		int valueUpgradeWithName2 = LocalSingletonBehaviour<UpgradesManager>.I.GetValueUpgradeWithName("JuicerTraies");
-		this.upgrades.Add("JuicerBlenders", valueUpgradeWithName);
-		this.upgrades.Add("JuicerTraies", valueUpgradeWithName2);
-		this.InstancePrefab(string.Format("Juicer1_{0}{1}", valueUpgradeWithName, valueUpgradeWithName2), true);
+		int blendersUpgrade = LocalSingletonBehaviour<UpgradesManager>.I.GetValueUpgradeWithName("JuicerBlenders");
+		int traysUpgrade = LocalSingletonBehaviour<UpgradesManager>.I.GetValueUpgradeWithName("JuicerTraies");
+		this.upgrades.Add("JuicerBlenders", blendersUpgrade);
+		this.upgrades.Add("JuicerTraies", traysUpgrade);
+		this.InstancePrefab(string.Format("Juicer1_{0}{1}", blendersUpgrade, traysUpgrade), true);
 	}
 
 	private void InstancePrefab(string namePrefab, bool initParts)
 	{
-		Transform transform = null;
+		Transform child = null;
 		int childCount = base.gameObject.transform.childCount;
 		for (int i = 0; i < childCount; i++)
 		{
-			transform = base.gameObject.transform.GetChild(i);
-			if (!transform.CompareTag("ControllerUtil"))
+			child = base.gameObject.transform.GetChild(i);
+			if (!child.CompareTag("ControllerUtil"))
 			{
-				Object.Destroy(transform.gameObject);
+				Object.Destroy(child.gameObject);
 			}
 		}
 		int count = this.blenders.Count;
@@ -63,48 +63,48 @@ public class JuicerController : ObjectController, IUpgradeObject
 		this.Traies.Clear();
 		if (LocalSingletonBehaviour<ResourcesManager>.I.GetObject(GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld(), this.nameObject, namePrefab) != null)
 		{
-			GameObject gameObject = Object.Instantiate<GameObject>(LocalSingletonBehaviour<ResourcesManager>.I.GetObject(GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld(), this.nameObject, namePrefab));
-			gameObject.transform.SetParent(base.transform);
-			gameObject.transform.localPosition = new Vector3(0f, 100f, 0f);
-			gameObject.transform.localRotation = Quaternion.Euler(Vector3.zero);
-			gameObject.transform.localScale = Vector3.one;
-			int childCount2 = gameObject.transform.childCount;
-			int num = 0;
-			int num2 = 0;
-			Transform transform2 = null;
-			Transform transform3 = null;
-			Transform transform4 = null;
-			for (int k = 0; k < childCount2; k++)
+			GameObject juicer = Object.Instantiate(LocalSingletonBehaviour<ResourcesManager>.I.GetObject(GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld(), this.nameObject, namePrefab));
+			juicer.transform.SetParent(base.transform);
+			juicer.transform.localPosition = new Vector3(0f, 100f, 0f);
+			juicer.transform.localRotation = Quaternion.Euler(Vector3.zero);
+			juicer.transform.localScale = Vector3.one;
+			int juicerChildCount = juicer.transform.childCount;
+			int trayCount = 0;
+			int blenderCount = 0;
+			Transform group = null;
+			Transform tray = null;
+			Transform blender = null;
+			for (int k = 0; k < juicerChildCount; k++)
 			{
-				transform2 = gameObject.transform.GetChild(k);
-				if (transform2.name.Equals("Blenders"))
+				group = juicer.transform.GetChild(k);
+				if (group.name.Equals("Blenders"))
 				{
-					num2 = transform2.childCount;
-					for (int l = 0; l < num2; l++)
+					blenderCount = group.childCount;
+					for (int l = 0; l < blenderCount; l++)
 					{
-						transform4 = transform2.GetChild(l);
+						blender = group.GetChild(l);
 						if (initParts)
 						{
-							transform4.GetComponent<BlenderObject>().Init(this.pointsProgressBar[l]);
+							blender.GetComponent<BlenderObject>().Init(this.pointsProgressBar[l]);
 						}
-						transform4.GetComponent<BlenderObject>().JuicerController = this;
-						transform4.GetComponent<BlenderObject>().NameObject = string.Format("Blender{0:00}", l + 1);
-						transform4.localPosition = new Vector3(transform4.localPosition.x, transform4.localPosition.y, (float)(-(float)l - 1));
-						this.blenders.Add(transform4.GetComponent<BlenderObject>());
+						blender.GetComponent<BlenderObject>().JuicerController = this;
+						blender.GetComponent<BlenderObject>().NameObject = string.Format("Blender{0:00}", l + 1);
+						blender.localPosition = new Vector3(blender.localPosition.x, blender.localPosition.y, -l - 1);
+						this.blenders.Add(blender.GetComponent<BlenderObject>());
 					}
 				}
-				if (transform2.name.Equals("Trays"))
+				if (group.name.Equals("Trays"))
 				{
-					num = transform2.childCount;
-					for (int m = 0; m < num; m++)
+					trayCount = group.childCount;
+					for (int m = 0; m < trayCount; m++)
 					{
-						transform3 = transform2.GetChild(m);
-						if (transform3.GetComponent<TrayObject>())
+						tray = group.GetChild(m);
+						if (tray.GetComponent<TrayObject>())
 						{
-							transform3.GetComponent<TrayObject>().NameObject = string.Format("JuicerTray{0:00}", m + 1);
-							transform3.GetComponent<TrayObject>().zOffset = 0f;
-							transform3.GetComponent<TrayObject>().Sort();
-							this.Traies.Add(transform3.GetComponent<TrayObject>());
+							tray.GetComponent<TrayObject>().NameObject = string.Format("JuicerTray{0:00}", m + 1);
+							tray.GetComponent<TrayObject>().zOffset = 0f;
+							tray.GetComponent<TrayObject>().Sort();
+							this.Traies.Add(tray.GetComponent<TrayObject>());
 						}
 					}
 				}
@@ -144,11 +144,11 @@ public class JuicerController : ObjectController, IUpgradeObject
 	public void PreviewInit()
 	{
 		this.upgrades.Clear();
-		int valueUpgradeWithName = LocalSingletonBehaviour<UpgradesManager>.I.GetValueUpgradeWithName("JuicerBlenders");
-		int valueUpgradeWithName2 = LocalSingletonBehaviour<UpgradesManager>.I.GetValueUpgradeWithName("JuicerTraies");
-		this.upgrades.Add("JuicerBlenders", valueUpgradeWithName);
-		this.upgrades.Add("JuicerTraies", valueUpgradeWithName2);
-		this.InstancePrefab(string.Format("Juicer1_{0}{1}", valueUpgradeWithName, valueUpgradeWithName2), false);
+		int blendersUpgrade = LocalSingletonBehaviour<UpgradesManager>.I.GetValueUpgradeWithName("JuicerBlenders");
+		int traysUpgrade = LocalSingletonBehaviour<UpgradesManager>.I.GetValueUpgradeWithName("JuicerTraies");
+		this.upgrades.Add("JuicerBlenders", blendersUpgrade);
+		this.upgrades.Add("JuicerTraies", traysUpgrade);
+		this.InstancePrefab(string.Format("Juicer1_{0}{1}", blendersUpgrade, traysUpgrade), false);
 	}
 
 	public void ShowUpgrade(UpgradeValue upgradeValue)
