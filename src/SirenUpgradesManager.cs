@@ -55,8 +55,7 @@ public class SirenUpgradesManager : LocalSingletonBehaviour<SirenUpgradesManager
         Dictionary<string, int> previousUpgrades = new Dictionary<string, int>();
 
         if ((currentLevel.Number - 1) > 0) {
-            Level level = GlobalSingletonBehaviour<LevelsData>.I.GetLevel(currentLevel.Number - 1);
-            previousUpgrades = level.ObjectsUpgrades;
+            previousUpgrades = GlobalSingletonBehaviour<LevelsData>.I.GetLevel(currentLevel.Number - 1).ObjectsUpgrades;
         }
         switch (currentLevel.Number) {
             case 21:
@@ -100,31 +99,31 @@ public class SirenUpgradesManager : LocalSingletonBehaviour<SirenUpgradesManager
         switch (nameObject) {
             case "Bread1Ingredients":
                 LocalSingletonBehaviour<TutorialManager>.I.SetArrow(breadStand.GetInstance().GetComponent<StandObject>().GetPipe(value).transform.position, SidesTutorialArrow.Bot, 150);
-                LocalSingletonBehaviour<UIManagerGame>.I.ShowPanelHint(GlobalSingletonBehaviour<LocalizationManager>.Instance.GetText("game_txt_upgrade_update02"), true, null, null, null, LocalSingletonBehaviour<TutorialManager>.I.GetPositionPanelHint(new Vector3((float)0, (float)0, LocalSingletonBehaviour<UIManagerGame>.I.GetSizePanelHint().z + (float)100), SidesTutorialArrow.Bot), true, true, 5f);
+                LocalSingletonBehaviour<UIManagerGame>.I.ShowPanelHint(GlobalSingletonBehaviour<LocalizationManager>.Instance.GetText("game_txt_upgrade_update02"), true, null, null, null, LocalSingletonBehaviour<TutorialManager>.I.GetPositionPanelHint(new Vector3(0f, 0f, LocalSingletonBehaviour<UIManagerGame>.I.GetSizePanelHint().z + 100f), SidesTutorialArrow.Bot), true, true, 5f);
                 yield return LocalSingletonBehaviour<UIManagerGame>.I.WaitForClosePanelHint();
                 LocalSingletonBehaviour<TutorialManager>.I.SetArrow();
                 break;
             case "Bar1PlatesNum":
                 LocalSingletonBehaviour<TutorialManager>.I.SetArrow(bar.BarPlates[value - 1].gameObject.transform.position, SidesTutorialArrow.Bot, 200);
-                LocalSingletonBehaviour<UIManagerGame>.I.ShowPanelHint(GlobalSingletonBehaviour<LocalizationManager>.Instance.GetText("game_txt_upgrade_update01"), true, null, null, null, LocalSingletonBehaviour<TutorialManager>.I.GetPositionPanelHint(new Vector3((float)0, (float)0, LocalSingletonBehaviour<UIManagerGame>.I.GetSizePanelHint().z + (float)100), SidesTutorialArrow.Bot), true, true, 5f);
+                LocalSingletonBehaviour<UIManagerGame>.I.ShowPanelHint(GlobalSingletonBehaviour<LocalizationManager>.Instance.GetText("game_txt_upgrade_update01"), true, null, null, null, LocalSingletonBehaviour<TutorialManager>.I.GetPositionPanelHint(new Vector3(0f, 0f, LocalSingletonBehaviour<UIManagerGame>.I.GetSizePanelHint().z + 100f), SidesTutorialArrow.Bot), true, true, 5f);
                 yield return LocalSingletonBehaviour<UIManagerGame>.I.WaitForClosePanelHint();
                 LocalSingletonBehaviour<TutorialManager>.I.SetArrow();
                 break;
             case "Fruitbin1":
                 LocalSingletonBehaviour<TutorialManager>.I.SetArrow(fruitbin1.gameObject.transform.position, SidesTutorialArrow.Top, 200);
-                LocalSingletonBehaviour<UIManagerGame>.I.ShowPanelHint(GlobalSingletonBehaviour<LocalizationManager>.Instance.GetText("game_txt_upgrade_update05"), true, null, null, null, LocalSingletonBehaviour<TutorialManager>.I.GetPositionPanelHint(new Vector3((float)0, (float)0, LocalSingletonBehaviour<UIManagerGame>.I.GetSizePanelHint().z + (float)100), SidesTutorialArrow.Top), true, true, 5f);
+                LocalSingletonBehaviour<UIManagerGame>.I.ShowPanelHint(GlobalSingletonBehaviour<LocalizationManager>.Instance.GetText("game_txt_upgrade_update05"), true, null, null, null, LocalSingletonBehaviour<TutorialManager>.I.GetPositionPanelHint(new Vector3(0f, 0f, LocalSingletonBehaviour<UIManagerGame>.I.GetSizePanelHint().z + 100f), SidesTutorialArrow.Top), true, true, 5f);
                 yield return LocalSingletonBehaviour<UIManagerGame>.I.WaitForClosePanelHint();
                 LocalSingletonBehaviour<TutorialManager>.I.SetArrow();
                 break;
             case "Fruitbin2":
                 LocalSingletonBehaviour<TutorialManager>.I.SetArrow(fruitbin2.gameObject.transform.position, SidesTutorialArrow.Top, 200);
-                LocalSingletonBehaviour<UIManagerGame>.I.ShowPanelHint(GlobalSingletonBehaviour<LocalizationManager>.Instance.GetText("game_txt_upgrade_update05"), true, null, null, null, LocalSingletonBehaviour<TutorialManager>.I.GetPositionPanelHint(new Vector3((float)0, (float)0, LocalSingletonBehaviour<UIManagerGame>.I.GetSizePanelHint().z + (float)100), SidesTutorialArrow.Top), true, true, 5f);
+                LocalSingletonBehaviour<UIManagerGame>.I.ShowPanelHint(GlobalSingletonBehaviour<LocalizationManager>.Instance.GetText("game_txt_upgrade_update05"), true, null, null, null, LocalSingletonBehaviour<TutorialManager>.I.GetPositionPanelHint(new Vector3(0f, 0f, LocalSingletonBehaviour<UIManagerGame>.I.GetSizePanelHint().z + 100f), SidesTutorialArrow.Top), true, true, 5f);
                 yield return LocalSingletonBehaviour<UIManagerGame>.I.WaitForClosePanelHint();
                 LocalSingletonBehaviour<TutorialManager>.I.SetArrow();
                 break;
             case "Fruitbin3":
                 LocalSingletonBehaviour<TutorialManager>.I.SetArrow(fruitbin3.gameObject.transform.position, SidesTutorialArrow.Top, 200);
-                LocalSingletonBehaviour<UIManagerGame>.I.ShowPanelHint(GlobalSingletonBehaviour<LocalizationManager>.Instance.GetText("game_txt_upgrade_update05"), true, null, null, null, LocalSingletonBehaviour<TutorialManager>.I.GetPositionPanelHint(new Vector3((float)0, (float)0, LocalSingletonBehaviour<UIManagerGame>.I.GetSizePanelHint().z + (float)100), SidesTutorialArrow.Top), true, true, 5f);
+                LocalSingletonBehaviour<UIManagerGame>.I.ShowPanelHint(GlobalSingletonBehaviour<LocalizationManager>.Instance.GetText("game_txt_upgrade_update05"), true, null, null, null, LocalSingletonBehaviour<TutorialManager>.I.GetPositionPanelHint(new Vector3(0f, 0f, LocalSingletonBehaviour<UIManagerGame>.I.GetSizePanelHint().z + 100f), SidesTutorialArrow.Top), true, true, 5f);
                 yield return LocalSingletonBehaviour<UIManagerGame>.I.WaitForClosePanelHint();
                 LocalSingletonBehaviour<TutorialManager>.I.SetArrow();
                 break;
@@ -133,7 +132,7 @@ public class SirenUpgradesManager : LocalSingletonBehaviour<SirenUpgradesManager
                     break;
                 }
                 LocalSingletonBehaviour<TutorialManager>.I.SetArrow(saucesStand.GetInstance().GetComponent<StandObject>().GetPipe(value).transform.position, SidesTutorialArrow.Bot, 200);
-                LocalSingletonBehaviour<UIManagerGame>.I.ShowPanelHint(GlobalSingletonBehaviour<LocalizationManager>.Instance.GetText("game_txt_upgrade_update04"), true, null, null, null, LocalSingletonBehaviour<TutorialManager>.I.GetPositionPanelHint(new Vector3((float)0, (float)0, LocalSingletonBehaviour<UIManagerGame>.I.GetSizePanelHint().z + (float)100), SidesTutorialArrow.Bot), true, true, 5f);
+                LocalSingletonBehaviour<UIManagerGame>.I.ShowPanelHint(GlobalSingletonBehaviour<LocalizationManager>.Instance.GetText("game_txt_upgrade_update04"), true, null, null, null, LocalSingletonBehaviour<TutorialManager>.I.GetPositionPanelHint(new Vector3(0f, 0f, LocalSingletonBehaviour<UIManagerGame>.I.GetSizePanelHint().z + 100f), SidesTutorialArrow.Bot), true, true, 5f);
                 yield return LocalSingletonBehaviour<UIManagerGame>.I.WaitForClosePanelHint();
                 LocalSingletonBehaviour<TutorialManager>.I.SetArrow();
                 break;
