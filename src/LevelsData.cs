@@ -47,8 +47,7 @@ public class LevelsData : GlobalSingletonBehaviour<LevelsData> {
         var j = new JSON();
         j.serialized = levelsInfo;
 
-        JSON[] arrayJson = j.ToArray<JSON>("levels");
-        _arrayJson = arrayJson;
+        _arrayJson = j.ToArray<JSON>("levels");
         Levels = new Dictionary<int, Level>();
         int arrayJsonLength = _arrayJson.Length;
 
@@ -57,15 +56,10 @@ public class LevelsData : GlobalSingletonBehaviour<LevelsData> {
         int goalLevel = 0;
         int expertLevel = 0;
         int maxbonusLevel = 0;
-        int countJTablesLevel = 0;
-        int countJClientsTable = 0;
         int typeClient = 0;
         int timeClient = 0;
         int delayClient = 0;
-        int countOrdersString = 0;
-        int countjUpgradesLevel = 0;
         int valueUpgrade = 0;
-        int countjBonusTasksLevel = 0;
         int valueTask = 0;
 
         for (int a = 0; a < arrayJsonLength; a++) {
@@ -83,7 +77,6 @@ public class LevelsData : GlobalSingletonBehaviour<LevelsData> {
             var jUpgrades = _arrayJson[a].ToArray<JSON>("upgrades");
             var jBonusTasks = _arrayJson[a].ToArray<JSON>("bonusTasks");
 
-            countJTablesLevel  = jTables.Length;
             for (int b = 0; b < jTables.Length; b++) {
                 string tag = jTables[b].ToString("tag");
                 int number = jTables[b].ToInt("number");
@@ -93,7 +86,6 @@ public class LevelsData : GlobalSingletonBehaviour<LevelsData> {
                 List<Client> clients = new List<Client>();
 
                 var jClients = jTables[b].ToArray<JSON>("customers");
-                countJClientsTable = jClients.Length;
                 for (int c = 0; c < jClients.Length; c++) {
                     typeClient = jClients[c].ToInt("type");
                     timeClient = jClients[c].ToInt("time");
@@ -102,7 +94,6 @@ public class LevelsData : GlobalSingletonBehaviour<LevelsData> {
                     var jOrders = jClients[c].ToArray<string>("orders").OfType<string>().ToList();
 
                     List<ClientOrder> listOrders = new List<ClientOrder>();
-                    countOrdersString = jOrders.Count;
                     for (int d = 0; d < jOrders.Count; d++) {
                         if (string.IsNullOrEmpty(jOrders[d]))
                             continue;
@@ -114,7 +105,6 @@ public class LevelsData : GlobalSingletonBehaviour<LevelsData> {
                 tables.Add(new Table(tag, number, clients));
             }
 
-            countjUpgradesLevel = jUpgrades.Length;
             for (int e = 0; e < jUpgrades.Length; e++) {
                 string key = jUpgrades[e].ToString("key");
                 valueUpgrade = jUpgrades[e].ToInt("value");
@@ -123,7 +113,6 @@ public class LevelsData : GlobalSingletonBehaviour<LevelsData> {
                 upgradesDic.Add(key, valueUpgrade);
             }
 
-            countjBonusTasksLevel = jBonusTasks.Length;
             for (int f = 0; f < jBonusTasks.Length; f++) {
                 string key = jBonusTasks[f].ToString("key");
                 valueTask = jBonusTasks[f].ToInt("value");
@@ -140,10 +129,10 @@ public class LevelsData : GlobalSingletonBehaviour<LevelsData> {
         }
     }
 
-    public bool TableIsExist(List<Table> tables, int num) {
+    public bool TableIsExist(List<Table> tables, int number) {
         foreach (var t in tables) {
             if (t != null) {
-                if (t.Number == num) return true;
+                if (t.Number == number) return true;
             }
         }
         return false;
