@@ -35,22 +35,18 @@ public class UpgradesManager : LocalSingletonBehaviour<UpgradesManager>
 
             if (isShop)
             {
-                var iUpgradeObject = upgradeObject as IUpgradeObject;
-                iUpgradeObject.PreviewInit();
+                (upgradeObject as IUpgradeObject).PreviewInit();
             }
             else
             {
-                var iUpgradeObject = upgradeObject as IUpgradeObject;
-                iUpgradeObject.Init();
+                (upgradeObject as IUpgradeObject).Init();
             }
         }
     }
 
     public int GetValueUpgradeWithName(string name)
     {
-        var copyDictionaryKeys = Upgrades.Keys;
-
-        foreach(var key in copyDictionaryKeys)
+        foreach(var key in Upgrades.Keys)
         {
             if(key.Equals(name))
             {
