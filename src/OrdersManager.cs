@@ -15,15 +15,15 @@ public class OrdersManager : LocalSingletonBehaviour<OrdersManager>
     void OnOrderAdded(Notification notification)
     {
         int index = (notification.sender as ClientController).Index;
-        List<ClientOrder> order = notification.data as List<ClientOrder>;
+        List<ClientOrder> clientOrders = notification.data as List<ClientOrder>;
 
         if (orders.ContainsKey(index))
         {
-            orders[index] = order;
+            orders[index] = clientOrders;
         }
         else
         {
-            orders.Add(index, order);
+            orders.Add(index, clientOrders);
         }
     }
 
@@ -37,20 +37,20 @@ public class OrdersManager : LocalSingletonBehaviour<OrdersManager>
     void OnInventoryUpdate(Notification notification)
     {
         List<Ingredient> collectedList = notification.data as List<Ingredient>;
-        ClientController sender = null;
+        ClientController client = null;
 
         foreach (int key in orders.Keys)
         {
             foreach (var order in orders[key])
             {
-                for (int i = 0, orderCount = collectedList.Count; i < orderCount; i++)
+                for (int i = 0, collectedCount = collectedList.Count; i < collectedCount; i++)
                 {
                     if ((order.ingredient.SpriteId.Equals(collectedList[i].SpriteId)) && (order.Revealed))
                     {
-                        sender = TablesManager.I.FindCurrentClient(key);
-                        if (sender != null)
+                        client = TablesManager.I.FindCurrentClient(key);
+                        if (client != null)
                         {
-                            sender.OnHighlightOnCurrentOrder();
+                            client.OnHighlightOnCurrentOrder();
                         }
                     }
                 }

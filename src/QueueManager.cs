@@ -24,7 +24,7 @@ public class QueueManager : LocalSingletonBehaviour<QueueManager>
         {
             agentController.Target = null;
             if (currentObject != null) { currentObject.CleanAllPointers(); }
-            foreach (var key in orderQueue) { key.CleanAllPointers(); }
+            foreach (var queued in orderQueue) { queued.CleanAllPointers(); }
 
             NotificationCenter.DefaultCenter().PostNotification(this, "OnCleanAllPointers");
 
