@@ -149,8 +149,6 @@ public class LevelLoopManager : LocalSingletonBehaviour<LevelLoopManager>
             yield return null;
         }
 
-        int HighMoneyLevel = UserData.I.GetDumpLevel(GetCurrentLevel().Number).Scores < MoneyLevel ? MoneyLevel : UserData.I.GetDumpLevel(GetCurrentLevel().Number).Scores;
-
         NotificationCenter.DefaultCenter().PostNotification(this, "NotToMissTask", true);
 
         if (MoneyLevel >= GetCurrentLevel().Goal) {
@@ -170,8 +168,7 @@ public class LevelLoopManager : LocalSingletonBehaviour<LevelLoopManager>
             if (doneTasks.Count.Equals(BonusTaskManager.I.CountTasks)) AchievmentHandlerTasks();
 
             CurrentDump = new DumpLevel();
-            Level currLevel = GetCurrentLevel();
-            CurrentDump.Number = currLevel.Number;
+            CurrentDump.Number = GetCurrentLevel().Number;
             CurrentDump.Scores = MoneyLevel;
             CurrentDump.ProgressTasks = doneTasks;
             UserData.I.SaveDump(CurrentDump);

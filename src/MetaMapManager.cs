@@ -78,7 +78,7 @@ public class MetaMapManager : LocalSingletonBehaviour<MetaMapManager>
 
         bool passW1 = InitLevels(world01_levels, dumps, Worlds.World01);
         bool passW2 = InitLevels(world02_levels, dumps, Worlds.World02, passW1);
-        bool passW3 = InitLevels(world03_levels, dumps, Worlds.World03, passW2);
+        InitLevels(world03_levels, dumps, Worlds.World03, passW2);
 
 
         int lastPassedLevel = GetLastPassedLevel(dumps);

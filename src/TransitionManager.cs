@@ -83,7 +83,6 @@ public class TransitionManager : GlobalSingletonBehaviour<TransitionManager> {
     }
 
     public void GoShop(int numberLevel) {
-        Level level = GlobalSingletonBehaviour<LevelsData>.I.GetLevel(numberLevel);
         TargetLevel = numberLevel;
 
         if (numberLevel < 2 || numberLevel.Equals(21) || numberLevel.Equals(41)) {
