@@ -113,16 +113,16 @@ public class GuideManager : LocalSingletonBehaviour<GuideManager>
     /// </summary>
     private int GetLastLevel()
     {
-        var info = UserData.I.LoadedDumps;
-        int count = 0;
+        var dumps = UserData.I.LoadedDumps;
+        int lastIndex = 0;
 
-        for (int i = 0, length = info.Length; i < length; i++)
+        for (int i = 0, length = dumps.Length; i < length; i++)
         {
-            count = i;
-            if (!CheckLevelPassed(info[i]))
+            lastIndex = i;
+            if (!CheckLevelPassed(dumps[i]))
                 break;
         }
-        return count;
+        return lastIndex;
     }
 
     private bool CheckLevelPassed(DumpLevel dump)

@@ -22,57 +22,57 @@ public class GuideWindow : MonoBehaviour
     [SerializeField] private Text _hintUpgrade;
     [SerializeField] private Image _image;
     [SerializeField] private Text _tips; 
-    public void OpenGuideWindow(Level currentlevel, GuideLevelData _guidelevelData)
+    public void OpenGuideWindow(Level currentLevel, GuideLevelData guideLevelData)
     {
-        _headereader.text = string.Format(LocalizationManager.Instance.GetText("gui_txt7"), currentlevel.Number);
+        _headereader.text = string.Format(LocalizationManager.Instance.GetText("gui_txt7"), currentLevel.Number);
         // The customer count is the total of clients across all the level's tables; for example,
         // tables with 3 and 4 clients show 7.
-        _clientCount.text = GetClientCount(currentlevel).ToString();
-        _moneyGoal.text = currentlevel.Goal.ToString();
-        _moneyExpert.text = currentlevel.Expert.ToString();
-        _tips.text = GetTipsString(_guidelevelData);
+        _clientCount.text = GetClientCount(currentLevel).ToString();
+        _moneyGoal.text = currentLevel.Goal.ToString();
+        _moneyExpert.text = currentLevel.Expert.ToString();
+        _tips.text = GetTipsString(guideLevelData);
 
         // GuideManager reuses this same window for every level, so each optional section is shown
         // or hidden on every call and no text from the last level stays visible.
-        if (_guidelevelData.UpgradeObjects.Count.Equals(0))
+        if (guideLevelData.UpgradeObjects.Count.Equals(0))
         {
             _hintUpgrade.gameObject.SetActive(false);
         }
         else
         {
             _hintUpgrade.gameObject.SetActive(true);
-            _hintUpgrade.text = GetHintString(_guidelevelData);
+            _hintUpgrade.text = GetHintString(guideLevelData);
         }
         
-        if (currentlevel.BonusTasks.Count.Equals(0))
+        if (currentLevel.BonusTasks.Count.Equals(0))
         {
             _bonusTasks.gameObject.SetActive(false);
         }
         else
         {
-            _bonusTasks.text = GetBonusTasksString(currentlevel);
+            _bonusTasks.text = GetBonusTasksString(currentLevel);
             _bonusTasks.gameObject.SetActive(true);
         }
         
-        if (_guidelevelData.NewObjects.Count.Equals(0))
+        if (guideLevelData.NewObjects.Count.Equals(0))
         {
             _newObjects.gameObject.SetActive(false);
         }
         else
         {
-            _newObjects.text = GetNewObjectsString(_guidelevelData);
+            _newObjects.text = GetNewObjectsString(guideLevelData);
             _newObjects.gameObject.SetActive(true);
         }
         
         // If the guide asset has no sprite, the image is hidden instead of keeping the last
         // level's picture.
-        if (_guidelevelData.Sprite == null)
+        if (guideLevelData.Sprite == null)
         {
             _image.gameObject.SetActive(false);
         }
         else
         {
-            _image.sprite = _guidelevelData.Sprite;
+            _image.sprite = guideLevelData.Sprite;
             _image.gameObject.SetActive(true);
         }
     }
@@ -100,19 +100,19 @@ public class GuideWindow : MonoBehaviour
     /// </summary>
     private string GetHintString(GuideLevelData guideLevelData)
     {
-        string tips = LocalizationManager.Instance.GetText("guide_txt_upgrade");
+        string hint = LocalizationManager.Instance.GetText("guide_txt_upgrade");
         int count = 0;
         
-        foreach (var newObject in guideLevelData.UpgradeObjects)
+        foreach (var upgradeObject in guideLevelData.UpgradeObjects)
         {
             if (count == 0)
-                tips += LocalizationManager.Instance.GetText(string.Format("guide_txt_upgrade_{0}", newObject));
+                hint += LocalizationManager.Instance.GetText(string.Format("guide_txt_upgrade_{0}", upgradeObject));
             else
-                tips += ", " + LocalizationManager.Instance.GetText(string.Format("guide_txt_upgrade_{0}", newObject));
+                hint += ", " + LocalizationManager.Instance.GetText(string.Format("guide_txt_upgrade_{0}", upgradeObject));
             count++;
         }
         
-        return tips;
+        return hint;
     }
 
     /// <summary>
@@ -142,19 +142,19 @@ public class GuideWindow : MonoBehaviour
     /// </summary>
     private string GetNewObjectsString(GuideLevelData guideLevelData)
     {
-        string tips = LocalizationManager.Instance.GetText("guide_txt_new");
+        string objects = LocalizationManager.Instance.GetText("guide_txt_new");
         int count = 0;
         
         foreach (var newObject in guideLevelData.NewObjects)
         {
             if (count == 0)
-                tips += LocalizationManager.Instance.GetText(string.Format("guide_txt_{0}", newObject));
+                objects += LocalizationManager.Instance.GetText(string.Format("guide_txt_{0}", newObject));
             else
-                tips += ", " + LocalizationManager.Instance.GetText(string.Format("guide_txt_{0}", newObject));
+                objects += ", " + LocalizationManager.Instance.GetText(string.Format("guide_txt_{0}", newObject));
             count++;
         }
         
-        return tips;
+        return objects;
     }
     
     /// <summary>
@@ -167,7 +167,7 @@ public class GuideWindow : MonoBehaviour
         
         foreach (var newTip in guideLevelData.Tips)
         {
-            tips += "\n" + LocalizationManager.Instance.GetText(newTip.ToString());
+            tips += "\n" + LocalizationManager.Instance.GetText(newTip);
         }
         
         return tips;
@@ -178,39 +178,28 @@ public class GuideWindow : MonoBehaviour
     /// </summary>
     private string GetBonusTask(string task)
     {
-        string rightName = string.Empty;
         switch (task)
         {
             case "FireworkTask":
-                rightName = "game_txt_task01_title";
-                return rightName;
+                return "game_txt_task01_title";
             case "SnapshotTask":
-                rightName = "game_txt_task02_title";
-                return rightName;
+                return "game_txt_task02_title";
             case "NotToMissTask":
-                rightName = "game_txt_task03_title";
-                return rightName;
+                return "game_txt_task03_title";
             case "TakeMoneyTask":
-                rightName = "game_txt_task04_title";
-                return rightName;
+                return "game_txt_task04_title";
             case "GiveOrderTask":
-                rightName = "game_txt_task05_title";
-                return rightName;
+                return "game_txt_task05_title";
             case "GiveMenuTask":
-                rightName = "game_txt_task06_title";
-                return rightName;
+                return "game_txt_task06_title";
             case "ServeCustomersTask":
-                rightName = "game_txt_task07_title";
-                return rightName;
+                return "game_txt_task07_title";
             case "EarnTask":
-                rightName = "game_txt_task08_title";
-                return rightName;
+                return "game_txt_task08_title";
             case "GiveMainMenuTask":
-                rightName = "game_txt_task09_title";
-                return rightName;
+                return "game_txt_task09_title";
             case "GiveAdditionalMenuTask":
-                rightName = "game_txt_task10_title";
-                return rightName;
+                return "game_txt_task10_title";
         }
 
         return null;
