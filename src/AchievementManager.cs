@@ -198,10 +198,10 @@ public class AchievementManager : LocalSingletonBehaviour<AchievementManager>
     /// Achievment.CheckUnlock calls this after marking the target done; the pop-up appears only
     /// while StartShowAchievements is running.
     /// </summary>
-    public void ShowUnlockAchivement(AchievmentTarget ach)
+    public void ShowUnlockAchivement(AchievmentTarget target)
     {
-        queueTargets.Add(ach);
-        GlobalSingletonBehaviour<GamePlatformManager>.Instance.UnlockAchievement(ach.ShortNameAchivement);
+        queueTargets.Add(target);
+        GlobalSingletonBehaviour<GamePlatformManager>.Instance.UnlockAchievement(target.ShortNameAchivement);
     }
 
 

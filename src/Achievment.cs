@@ -61,13 +61,13 @@ public class Achievment
         if (Single == false && Progress.Count > 1)
         {
             int count = Progress.Count;
-            int progress = 0;
+            int sum = 0;
             for (int i = 0; i < count; i++)
             {
-                progress += Progress[i];
+                sum += Progress[i];
             }
             Progress.Clear();
-            Progress.Add(progress);
+            Progress.Add(sum);
         }
     }
 
@@ -77,7 +77,7 @@ public class Achievment
     /// </summary>
     public void CheckUnlock()
     {
-        AchievmentTarget ach = null;
+        AchievmentTarget reached = null;
         for (int i = 0; i < Targets.Count; i++)
         {
             if (Targets[i].Done == false)
@@ -85,15 +85,15 @@ public class Achievment
 
                 if (GetSumProgress() >= Targets[i].Value)
                 {
-                    ach = Targets[i];
+                    reached = Targets[i];
                 }
             }
         }
 
-        if (ach != null)
+        if (reached != null)
         {
-            ach.Done = true;
-            LocalSingletonBehaviour<AchievementManager>.I.ShowUnlockAchivement(ach);
+            reached.Done = true;
+            LocalSingletonBehaviour<AchievementManager>.I.ShowUnlockAchivement(reached);
         }
     }
     public int GetSumProgress()

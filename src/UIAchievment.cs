@@ -73,12 +73,11 @@ public class UIAchievment : MonoBehaviour
         float distance = fly_direction.magnitude;
         fly_direction.Normalize();
 
-        Vector3 curr_direction = fly_direction;
-        Vector3 middle_pnt = from + (fly_direction * (distance / 2f));
-        middle_pnt.x = from.x + 0.0001f;
-        middle_pnt.y = to.y + 0.0001f;
+        Vector3 controlPoint = from + (fly_direction * (distance / 2f));
+        controlPoint.x = from.x + 0.0001f;
+        controlPoint.y = to.y + 0.0001f;
 
-        float curr_distance = 0;
+        float travelled = 0;
         Vector3 currValue = Vector3.zero;
         Vector3 currPos = from;
         var startDistance = Vector3.Distance(currPos, to);
@@ -97,10 +96,8 @@ public class UIAchievment : MonoBehaviour
                 canvasGroup.alpha = currDistance/startDistance;
             }
             currValue = fly_direction * speed * Time.deltaTime;
-            curr_distance += currValue.magnitude;
-            currPos = Utils.GetBezier2Point(from, middle_pnt, to, curr_distance / distance);
-            curr_direction = currPos - transform.GetComponent<RectTransform>().localPosition;
-            curr_direction.Normalize();
+            travelled += currValue.magnitude;
+            currPos = Utils.GetBezier2Point(from, controlPoint, to, travelled / distance);
             transform.GetComponent<RectTransform>().localPosition = currPos;
             yield return 0;
         }
