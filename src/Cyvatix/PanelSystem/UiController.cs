@@ -32,13 +32,13 @@ namespace Cyvatix.PanelSystem
             var page = Instance.GetPage(name);
             if (page != null)
             {
-                var dictionary = new Dictionary<string, string>();
+                var triggers = new Dictionary<string, string>();
                 foreach (var panel in page.Panels)
                 {
-                    if (!dictionary.Keys.Contains(panel.name))
-                        dictionary.Add(panel.name, trigger);
+                    if (!triggers.Keys.Contains(panel.name))
+                        triggers.Add(panel.name, trigger);
                 }
-                Instance.OpenPage(page, dictionary, onAfterOpen);
+                Instance.OpenPage(page, triggers, onAfterOpen);
             }
         }
 
@@ -56,13 +56,13 @@ namespace Cyvatix.PanelSystem
             var page = Instance.GetPage(name);
             if (page != null)
             {
-                var dictionary = new Dictionary<string, string>();
+                var triggers = new Dictionary<string, string>();
                 foreach (var panel in page.Panels)
                 {
-                    if (!dictionary.Keys.Contains(panel.name))
-                        dictionary.Add(panel.name, trigger);
+                    if (!triggers.Keys.Contains(panel.name))
+                        triggers.Add(panel.name, trigger);
                 }
-                Instance.OpenPage(page, dictionary, onAfterOpen, true);
+                Instance.OpenPage(page, triggers, onAfterOpen, true);
             }
         }
 
@@ -80,13 +80,13 @@ namespace Cyvatix.PanelSystem
             var page = Instance.GetPage(name);
             if (page != null)
             {
-                var dictionary = new Dictionary<string, string>();
+                var triggers = new Dictionary<string, string>();
                 foreach (var panel in page.Panels)
                 {
-                    if (!dictionary.Keys.Contains(panel.name))
-                        dictionary.Add(panel.name, trigger);
+                    if (!triggers.Keys.Contains(panel.name))
+                        triggers.Add(panel.name, trigger);
                 }
-                Instance.ClosePage(page, dictionary, onBeforeClose);
+                Instance.ClosePage(page, triggers, onBeforeClose);
             }
         }
 
