@@ -160,7 +160,7 @@ public class BarController : ObjectController, IUpgradeObject
 
     private System.Collections.IEnumerator Cooking()
     {
-        float deltaTime = 0f, timeCooking = 0f;
+        float elapsed = 0f, timeCooking = 0f;
         int countBarTraies = barTraies.Count;
         while (true)
         {
@@ -184,12 +184,12 @@ public class BarController : ObjectController, IUpgradeObject
                 progressBar.gameObject.SetActive(true);
                 var newPosBar = new Vector3(currentCookingOrder.Sender.transform.position.x, currentCookingOrder.Sender.transform.position.y, currentCookingOrder.Sender.transform.position.z - offsetProgressBar);
                 progressBar.GetComponent<RectTransform>().position = newPosBar;
-                deltaTime = 0f;
+                elapsed = 0f;
                 timeCooking = currentCookingOrder.Time * timeMultiplier;
-                while (deltaTime < timeCooking)
+                while (elapsed < timeCooking)
                 {
-                    deltaTime += Time.deltaTime;
-                    progressBar.value = deltaTime / timeCooking;
+                    elapsed += Time.deltaTime;
+                    progressBar.value = elapsed / timeCooking;
                     yield return null;
                 }
                 if (!AnyPlaceIsFree() && orderQueue.Count == 0)
@@ -232,7 +232,6 @@ public class BarController : ObjectController, IUpgradeObject
 
     private System.Collections.IEnumerator WaitingPlace()
     {
-        int countBarTraies = barTraies.Count;
         bool freePlaceExist = false;
         while (!freePlaceExist)
         {
