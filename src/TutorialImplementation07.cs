@@ -189,16 +189,16 @@ public class TutorialImplementation07 : TutorialImplementation
 
     private Vector3 GetAveragePosition(List<GameObject> objects)
     {
-        Vector3 zero = Vector3.zero;
+        Vector3 sum = Vector3.zero;
         int count = objects.Count;
 
         for (int i = 0; i < count; i++)
         {
-            zero.x += objects[i].transform.position.x;
-            zero.y += objects[i].transform.position.y;
-            zero.z += objects[i].transform.position.z;
+            sum.x += objects[i].transform.position.x;
+            sum.y += objects[i].transform.position.y;
+            sum.z += objects[i].transform.position.z;
         }
 
-        return zero / (float)count;
+        return sum / count;
     }
 }

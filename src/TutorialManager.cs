@@ -55,9 +55,9 @@ public class TutorialManager : LocalSingletonBehaviour<TutorialManager>
     {
         if(LocalSingletonBehaviour<ResourcesManager>.I.GetTutorialImplement(postfix))
         {
-            var obj = Instantiate(LocalSingletonBehaviour<ResourcesManager>.I.GetTutorialImplement(postfix), Vector3.zero, Quaternion.identity);
-            obj.name = "TutorialImplement" + postfix;
-            tutorialImplements.Add(obj.GetComponent<TutorialImplementation>());
+            var tutorialObject = Instantiate(LocalSingletonBehaviour<ResourcesManager>.I.GetTutorialImplement(postfix), Vector3.zero, Quaternion.identity);
+            tutorialObject.name = "TutorialImplement" + postfix;
+            tutorialImplements.Add(tutorialObject.GetComponent<TutorialImplementation>());
             tutorialImplements[tutorialImplements.Count - 1].Launch();
             TutorialButton.SetActive(true);
         }
@@ -67,9 +67,9 @@ public class TutorialManager : LocalSingletonBehaviour<TutorialManager>
     {
         if(LocalSingletonBehaviour<ResourcesManager>.I.GetTutorialImplement(postfix))
         {
-            var obj = Instantiate(LocalSingletonBehaviour<ResourcesManager>.I.GetTutorialImplement(postfix), Vector3.zero, Quaternion.identity);
-            obj.name = "TutorialImplement" + postfix;
-            tutorialImplements.Add(obj.GetComponent<TutorialImplementation>());
+            var tutorialObject = Instantiate(LocalSingletonBehaviour<ResourcesManager>.I.GetTutorialImplement(postfix), Vector3.zero, Quaternion.identity);
+            tutorialObject.name = "TutorialImplement" + postfix;
+            tutorialImplements.Add(tutorialObject.GetComponent<TutorialImplementation>());
             tutorialImplements[tutorialImplements.Count - 1].Launch();
             TutorialButton.SetActive(true);
         }
@@ -80,8 +80,8 @@ public class TutorialManager : LocalSingletonBehaviour<TutorialManager>
         Cyvatix.Audio.AudioManager.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx("buttonclick"), Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx, false);
         if (!LocalSingletonBehaviour<SirenUpgradesManager>.I.SirenEnd)
             LocalSingletonBehaviour<SirenUpgradesManager>.I.StopSiren();
-        int l = tutorialImplements.Count;
-        for (int i = 0; i < l; i++)
+        int count = tutorialImplements.Count;
+        for (int i = 0; i < count; i++)
         {
             tutorialImplements[i].StopTutorial();
         }
@@ -95,8 +95,8 @@ public class TutorialManager : LocalSingletonBehaviour<TutorialManager>
         if (!LocalSingletonBehaviour<SirenUpgradesManager>.I.SirenEnd)
             LocalSingletonBehaviour<SirenUpgradesManager>.I.StopSiren();
 
-        int l = tutorialImplements.Count;
-        for (int i = 0; i < l; i++)
+        int count = tutorialImplements.Count;
+        for (int i = 0; i < count; i++)
         {
             tutorialImplements[i].StopTutorial();
         }
