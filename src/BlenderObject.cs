@@ -104,13 +104,13 @@ public class BlenderObject : InteractiveObject, INotificationCallback
         {
             progressBar.gameObject.SetActive(true);
         }
-        float deltaTime = 0f;
-        while (deltaTime < time)
+        float elapsed = 0f;
+        while (elapsed < time)
         {
-            deltaTime += Time.deltaTime;
+            elapsed += Time.deltaTime;
             if (progressBar != null)
             {
-                progressBar.value = deltaTime / time;
+                progressBar.value = elapsed / time;
             }
             yield return null;
         }
