@@ -21,9 +21,9 @@ public class WindowTests : GameTest
         });
     }
 
-    // J1: a window opens and closes through its animator triggers, a modal one blocks the others, callbacks run
+    // A window opens and closes through its animator triggers, a modal one blocks the others, callbacks run
     [Fact]
-    public void J1_WindowsOpenAndCloseThroughTheirPanels()
+    public void WindowsOpenAndCloseThroughTheirPanels()
     {
         var manager = RENDATIA_WindowManager.I;
         var calls = new List<string>();
@@ -120,9 +120,9 @@ public class NotificationTests : GameTest
 
 public class LevelDataTests : GameTest
 {
-    // J4: Levels.txt becomes levels; a repeated table and a repeated upgrade key are skipped
+    // Levels.txt becomes levels; a repeated table and a repeated upgrade key are skipped
     [Fact]
-    public void J4_LevelsAreReadFromTheLevelFile()
+    public void LevelsAreReadFromTheLevelFile()
     {
         var data = new GameObject("LevelsData").AddComponent<LevelsData>();
         data.LoadLevels();

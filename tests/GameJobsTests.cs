@@ -45,9 +45,9 @@ public abstract class GameSceneTest : GameTest
 
 public class GameJobsTests : GameSceneTest
 {
-    // J9: clients come by their delays; the waiter serves them, takes their coins, and the reached goal is saved
+    // Clients come by their delays; the waiter serves them, takes their coins, and the reached goal is saved
     [Fact]
-    public void J9_ALevelIsPlayedToItsEndAndSaved()
+    public void ALevelIsPlayedToItsEndAndSaved()
     {
         Play(1);
         Run("wait 1.2");
@@ -71,9 +71,9 @@ public class GameJobsTests : GameSceneTest
         Assert.Equal(new[] { 1, 3, 3 }, saved.Select(x => x.Progress.Sum()));
     }
 
-    // J10: a plate cooks its ingredient for its time, puts it on a free tray (or waits for one) and posts its events
+    // A plate cooks its ingredient for its time, puts it on a free tray (or waits for one) and posts its events
     [Fact]
-    public void J10_TheBarCooksWhatAPlateOrders()
+    public void TheBarCooksWhatAPlateOrders()
     {
         Play(1);
         var heard = Listen("OnBarOrderComplete", "AchievmentHandler", "AddToInventory");
@@ -105,9 +105,9 @@ public class GameJobsTests : GameSceneTest
         Assert.False(Get<BarController>("Bar").IsCooking);
     }
 
-    // J11: the juicer of the level's upgrades; a blender makes juice onto a tray; an upgrade rebuilds the juicer
+    // The juicer of the level's upgrades; a blender makes juice onto a tray; an upgrade rebuilds the juicer
     [Fact]
-    public void J11_TheJuicerIsBuiltAndBlends()
+    public void TheJuicerIsBuiltAndBlends()
     {
         Play(4);
         var juicer = Get<JuicerController>("Juicer1");
@@ -135,9 +135,9 @@ public class GameJobsTests : GameSceneTest
         Assert.Equal(2, juicer.Traies.Count);
     }
 
-    // J12: the waiter serves the photo zone's client; a snapshot holds the queue, then flashes and posts its task
+    // The waiter serves the photo zone's client; a snapshot holds the queue, then flashes and posts its task
     [Fact]
-    public void J12_ThePhotoZoneAndTheSnapshot()
+    public void ThePhotoZoneAndTheSnapshot()
     {
         Play(8);
         Run("wait 20.5");
@@ -165,9 +165,9 @@ public class GameJobsTests : GameSceneTest
         Assert.NotEqual(at, waiter.transform.position);
     }
 
-    // J13: the waiter goes to the clicked objects in order; a right click clears the pointers and the queue
+    // The waiter goes to the clicked objects in order; a right click clears the pointers and the queue
     [Fact]
-    public void J13_TheWaiterFollowsTheClicksInOrder()
+    public void TheWaiterFollowsTheClicksInOrder()
     {
         Play(1);
         var bin = Get<FruitbinController>("Fruitbin1");
@@ -189,9 +189,9 @@ public class GameJobsTests : GameSceneTest
         Assert.Equal(at, Find("Waiter").transform.position);
     }
 
-    // J14: orders are kept per client when revealed; carrying a revealed order's ingredient highlights its client
+    // Orders are kept per client when revealed; carrying a revealed order's ingredient highlights its client
     [Fact]
-    public void J14_OrdersHighlightTheirClients()
+    public void OrdersHighlightTheirClients()
     {
         Play(1);
         Run("wait 2.2", "click Table02", "click Table01", "click Fruitbin1", "wait 1");
@@ -201,9 +201,9 @@ public class GameJobsTests : GameSceneTest
         Assert.False(Client("Table02").Highlighted);
     }
 
-    // J15: the bar is built for the level's upgrades; the siren points at the new plate, then opens the level; Z stops it
+    // The bar is built for the level's upgrades; the siren points at the new plate, then opens the level; Z stops it
     [Fact]
-    public void J15_UpgradesBuildTheBarAndTheSirenShowsThem()
+    public void UpgradesBuildTheBarAndTheSirenShowsThem()
     {
         Play(5, tutorials: true);
         Assert.Equal(2, UpgradesManager.I.GetValueUpgradeWithName("Bar1PlatesNum"));
@@ -231,9 +231,9 @@ public class GameJobsTests : GameSceneTest
         Assert.False(Find("ButtonTutorial").activeSelf);
     }
 
-    // J16: saved progress adds up; a reached tier unlocks once, goes to the platform and pops up one at a time; it is saved
+    // Saved progress adds up; a reached tier unlocks once, goes to the platform and pops up one at a time; it is saved
     [Fact]
-    public void J16_AchievementsUnlockShowAndSave()
+    public void AchievementsUnlockShowAndSave()
     {
         Play(1);
         var center = NotificationCenter.DefaultCenter();
@@ -264,9 +264,9 @@ public class GameJobsTests : GameSceneTest
         Assert.Equal(new[] { 3 }, saved[1].Progress);
     }
 
-    // J17: the level's tutorial steps with the game; turning tutorials off asks and saves
+    // The level's tutorial steps with the game; turning tutorials off asks and saves
     [Fact]
-    public void J17_ATutorialStepsAndIsTurnedOff()
+    public void ATutorialStepsAndIsTurnedOff()
     {
         Play(1, tutorials: true);
         Run("frames 10", "mouse 0", "wait 1.5");
@@ -293,9 +293,9 @@ public class GameJobsTests : GameSceneTest
         Assert.True(UserData.I.GetTutorialTurnState());
     }
 
-    // J18: the hint opens at its place with its text; a tap closes it, not while the box is open; callbacks run once; skip stops tutorials
+    // The hint opens at its place with its text; a tap closes it, not while the box is open; callbacks run once; skip stops tutorials
     [Fact]
-    public void J18_TheHintPanel()
+    public void TheHintPanel()
     {
         Play(5, tutorials: true);
         Run("frames 5");

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// The game's rules, branches and the slips mended in it.
+// The game's rules and branches.
 public class GameRulesTests : GameSceneTest
 {
     // clicks are ignored while the siren locks the objects, and in the shop, where the bar is only a preview

@@ -21,9 +21,9 @@ public class MenuJobsTests : GameTest
 
     static bool Interactable(string name) => Find(name).GetComponent<Button>().interactable;
 
-    // J2: the main menu lists the profiles; a click selects one, Remove deletes it; values persist encrypted
+    // The main menu lists the profiles; a click selects one, Remove deletes it; values persist encrypted
     [Fact]
-    public void J2_ProfilesAreListedSelectedRemovedAndKept()
+    public void ProfilesAreListedSelectedRemovedAndKept()
     {
         Load("mainmenu");
         Run("frames 1");
@@ -59,9 +59,9 @@ public class MenuJobsTests : GameTest
         Assert.Equal(120, UserData.I.Piasters);
     }
 
-    // J3: localised texts and image follow the key and the language; the copyright comes from ProjectSettings
+    // Localised texts and image follow the key and the language; the copyright comes from ProjectSettings
     [Fact]
-    public void J3_TextsFollowTheLanguage()
+    public void TextsFollowTheLanguage()
     {
         Load("mainmenu");
         Run("frames 1");
@@ -83,9 +83,9 @@ public class MenuJobsTests : GameTest
         Assert.Equal("Авторы", Find("PlayText").GetComponent<TextMeshProUGUI>().text);
     }
 
-    // J5: the map opens levels from the saved results, selects the next one, plays music; play, back, demo window
+    // The map opens levels from the saved results, selects the next one, plays music; play, back, demo window
     [Fact]
-    public void J5_MapShowsTheSavedProgress()
+    public void MapShowsTheSavedProgress()
     {
         Load("mainmenu");
         Run("frames 1");
@@ -116,9 +116,9 @@ public class MenuJobsTests : GameTest
         Assert.Equal(TransitionManager.idSceneShopWorld01, Scene);
     }
 
-    // J6: the start panel of a level shows its goals, best score and bonus tasks; close and play
+    // The start panel of a level shows its goals, best score and bonus tasks; close and play
     [Fact]
-    public void J6_StartPanelShowsTheLevel()
+    public void StartPanelShowsTheLevel()
     {
         Load("mainmenu");
         Run("frames 1");
@@ -147,9 +147,9 @@ public class MenuJobsTests : GameTest
         Assert.Equal(TransitionManager.idSceneShopWorld01, Scene);
     }
 
-    // J7: scenes are reached through the loader; worlds of levels and scenes; saved and level upgrades merged
+    // Scenes are reached through the loader; worlds of levels and scenes; saved and level upgrades merged
     [Fact]
-    public void J7_TravelGoesThroughTheLoader()
+    public void TravelGoesThroughTheLoader()
     {
         Load("mainmenu");
         Run("frames 1");
@@ -183,9 +183,9 @@ public class MenuJobsTests : GameTest
         Assert.Same(LevelsData.I.GetLevel(2).ObjectsUpgrades, TransitionManager.I.GetFinalUpgrades(null, LevelsData.I.GetLevel(2).ObjectsUpgrades));
     }
 
-    // J8: a button per level up to one past the last passed; a guide shows its level; next, previous, close, back
+    // A button per level up to one past the last passed; a guide shows its level; next, previous, close, back
     [Fact]
-    public void J8_GuidesShowTheUnlockedLevels()
+    public void GuidesShowTheUnlockedLevels()
     {
         Load("mainmenu");
         Run("frames 1");
@@ -246,9 +246,9 @@ public class MenuJobsTests : GameTest
         Assert.False(Find("GuideNew").activeSelf || Interactable("ButtonNext"));
     }
 
-    // J19: authors window closes; the sprite loader outlives scenes until Suicide; HUD pieces
+    // Authors window closes; the sprite loader outlives scenes until Suicide; HUD pieces
     [Fact]
-    public void J19_AuthorsLoaderAndHud()
+    public void AuthorsLoaderAndHud()
     {
         Load("mainmenu");
         Run("frames 1", "click ButtonAuthors", "frames 2");
@@ -313,9 +313,9 @@ public class MenuJobsTests : GameTest
         Assert.Contains("text ClientsCount: 2", Show());
     }
 
-    // J20: each loader finds its asset by its path, null when absent
+    // Each loader finds its asset by its path, null when absent
     [Fact]
-    public void J20_ResourcesAreFoundByPath()
+    public void ResourcesAreFoundByPath()
     {
         Load("mainmenu");
         var resources = ResourcesManager.I;
